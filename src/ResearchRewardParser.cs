@@ -1,0 +1,33 @@
+using UnityEngine;
+
+public class ResearchRewardParser : BaseRewardParser
+{
+    public override RewardTargetType TargetType => RewardTargetType.Player;
+
+    public override int GetResultAmount(float factor = 1f)
+    {
+        return UnityEngine.Mathf.CeilToInt(m_Amount * (factor + Model<PlayerBuffModel, PlayerBuffModelEventType>.Instance.GetProFixRate(PlayerBuffType.PlayerResearch))* FixFactor);
+    }
+
+    public override bool CheckEnoughCost(long id, float factor = 1f)
+    {
+        return Model<WalletModel, WalletModelEvent>.Instance.Research >= Mathf.FloorToInt(m_Amount * factor);
+    }
+
+    public override bool WriteIn(long id, float factor = 1f)
+    {
+        // Uses the research buff. Rounding is up here and down on cost, which matches the other
+        // wallet parsers.
+        var amount = Mathf.CeilToInt(m_Amount * (factor + Model<PlayerBuffModel, PlayerBuffModelEventType>.Instance.GetProFixRate(PlayerBuffType.PlayerResearch))* FixFactor);
+        Model<WalletModel, WalletModelEvent>.Instance.Research += amount;
+        return true;
+    }
+
+    public override bool CostIn(long id, float factor = 1f)
+    {
+        // Has no balance check of its own and relies on CheckEnoughCost being called first.
+        var costAmount = Mathf.FloorToInt(m_Amount * factor);
+        Model<WalletModel, WalletModelEvent>.Instance.Research -= costAmount;
+        return true;
+    }
+}
