@@ -13,6 +13,7 @@ using Common.GameCore;
 using System.Linq;
 using Items.Weapons;
 using Buffs;
+using Actor;
 
 /// <summary>
 /// 小人工具方法
@@ -630,7 +631,7 @@ public class ActorProUtils
     /// <summary>
     /// Returns null when the type has no pop or the value is 0.
     /// </summary>
-    public static RewardPopArgs GetRewardPopArgs(string id, RewardType type, int value, Items.ItemConfigLO itemLo)
+    public static RewardPopArgs GetRewardPopArgs(string id, RewardType type, int value, Items.ItemConfigLO itemLo = null)
     {
         var popType = GetPopRewardType(type, itemLo, value);
         if (popType != RewardPopType.Null && value != 0)

@@ -677,10 +677,10 @@ public class BuildModel : Model<BuildModel, BuildModelEventType>
                 // no task.
                 if (build.Lo.Type == BuildType.Hotel && build.Vo.JobTask <= 0)
                 {
-                    TownVo vo = Model<VisitorModel, VisitorModelEventType>.Instance.GetAnyUnlockTownVo();
-                    if (vo != null)
+                    TownVo townVo = Model<VisitorModel, VisitorModelEventType>.Instance.GetAnyUnlockTownVo();
+                    if (townVo != null)
                     {
-                        build.SetJobTask(vo.Id);
+                        build.SetJobTask(townVo.Id);
                     }
                 }
                 
@@ -1282,7 +1282,7 @@ public class BuildModel : Model<BuildModel, BuildModelEventType>
         {
             Singleton<UIManager>.Instance.Close(selectType);
             // 关闭选中菜单后判断如果建造菜单没有打开则重新打开建造菜单
-            if (Singleton<InputManager>.Instance.Type == InputType.PC)
+            if (Singleton<InputManager>.Instance.Type == InputType.Common)
             {
                 if (!Singleton<UIManager>.Instance.IsOpen(type))
                 {

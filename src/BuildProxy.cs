@@ -3,6 +3,7 @@ using DG.Tweening;
 using Map.TreeVo;
 using System;
 using System.Collections.Generic;
+using Common;
 using UnityEngine;
 
 /// <summary>
@@ -114,7 +115,7 @@ public class BuildProxy : MonoBehaviourEventListener<BuildUpdateType>, IComparab
         if (defaultBuild != null)
         {
             Direction = defaultBuild.Direction;
-            IsoPosition = new Vector2Int(defaultBuild.IsoPosition.x, defaultBuild.IsoPosition.x);
+            IsoPosition = new Vector2Int(defaultBuild.IsoPosition.x, defaultBuild.IsoPosition.y);
             UpdateSize(defaultBuild.Size.x, defaultBuild.Size.y);
         }
     }
@@ -337,7 +338,7 @@ public class BuildProxy : MonoBehaviourEventListener<BuildUpdateType>, IComparab
         MapTile tileLo = Model<MapModel, MapModelEventType>.Instance.GetTile(IsoPosition.x, IsoPosition.y);
         switch (tileLo.PartType)
         {
-            case MapPartType.Race:
+            case PartType.Race:
                 m_Skin.OverlayColor = Color.white;
                 break;
             default:
@@ -346,7 +347,7 @@ public class BuildProxy : MonoBehaviourEventListener<BuildUpdateType>, IComparab
         }
         // A tile whose part type is Unknown hides the building completely and makes it invalid.
         // Later checks then never run.
-        if (tileLo.PartType == MapPartType.Unknown)
+        if (tileLo.PartType == PartType.Unknown)
         {
             m_IsValid = false;
             gameObject.SetActive(false);
@@ -1301,7 +1302,7 @@ public class BuildProxy : MonoBehaviourEventListener<BuildUpdateType>, IComparab
             }
         }
         Model<BuildModel, BuildModelEventType>.Instance.AddEventListener(BuildModelEventType.AddBuild, AddBuildEventHandler);
-        Model<BuildModel, BuildModelEventType>.Instance.AddEventListener(BuildModelEventType.AddBuild, RemoveBuildEventHandler);
+        Model<BuildModel, BuildModelEventType>.Instance.AddEventListener(BuildModelEventType.RemoveBuild, RemoveBuildEventHandler);
         Model<BuildModel, BuildModelEventType>.Instance.AddEventListener(BuildModelEventType.AssignHome, AssignUpdateHandler);
         UpdateWarningState();
     }
@@ -1356,9 +1357,9 @@ public class BuildProxy : MonoBehaviourEventListener<BuildUpdateType>, IComparab
     {
         if (m_WorkRect.Contains(home.IsoPosition))
         {
-            if (!m_RelationHomeList.Contains(home.Id))
+            if (m_RelationHomeList.Contains(home.Id))
             {
-                m_RelationHomeList.Add(home.Id);
+                m_RelationHomeList.Remove(home.Id);
                 UpdateWarningState();
             }
         }
@@ -1376,7 +1377,7 @@ public class BuildProxy : MonoBehaviourEventListener<BuildUpdateType>, IComparab
     {
         m_RelationHomeList.Clear();
         Model<BuildModel, BuildModelEventType>.Instance.RemoveEventListener(BuildModelEventType.AddBuild, AddBuildEventHandler);
-        Model<BuildModel, BuildModelEventType>.Instance.RemoveEventListener(BuildModelEventType.AddBuild, RemoveBuildEventHandler);
+        Model<BuildModel, BuildModelEventType>.Instance.RemoveEventListener(BuildModelEventType.RemoveBuild, RemoveBuildEventHandler);
         Model<BuildModel, BuildModelEventType>.Instance.RemoveEventListener(BuildModelEventType.AssignHome, AssignUpdateHandler);
     }
 

@@ -1,0 +1,18 @@
+public enum TipModelEventType
+{
+    Update,
+    NewBuild,
+}
+
+public enum VisitorModelEventType
+{
+}
+
+public enum WalletModelEvent
+{
+}
+
+public enum UserModelEventType
+{
+    DateDayUpdate,
+}

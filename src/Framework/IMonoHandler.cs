@@ -1,0 +1,6 @@
+/// <summary>
+/// Something that UpdateManager ticks: an ILateUpdate or an IForceLateUpdate.
+/// </summary>
+public interface IMonoHandler
+{
+}

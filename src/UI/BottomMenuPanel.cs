@@ -1,0 +1,32 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+/// <summary>
+/// The bar at the bottom of the map: its build button opens the build menu.
+/// </summary>
+public class BottomMenuPanel : Panel
+{
+    private GameObject m_BuildBtnGo;
+
+    public override void Init(System.Type uiType)
+    {
+        base.Init(uiType);
+
+        this.m_BuildBtnGo = this.opLogicBase.GetGameObject("BuildBtn");
+    }
+
+    protected override void AddEvent()
+    {
+        UIEventListener.Get(this.m_BuildBtnGo, "Click_MapDown").onClick = this.BuildHandler;
+    }
+
+    protected override void RemoveEvent()
+    {
+        UIEventListener.Get(this.m_BuildBtnGo, "Click_MapDown").onClick = null;
+    }
+
+    private void BuildHandler(PointerEventData data)
+    {
+        Singleton<UIManager>.Instance.Open(typeof(BuildPreviewPanel), LayerType.Menu);
+    }
+}

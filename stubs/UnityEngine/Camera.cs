@@ -1,0 +1,78 @@
+// Stand-in for Unity's UnityEngine.Camera: a plain replacement so the game's scripts run on this machine; not Unity.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    /// <summary>
+    /// An axis-aligned camera looking along +z. Screen (0, 0) is the bottom-left corner; the view
+    /// is 2 * orthographicSize world units high, centred on the camera's position.
+    /// </summary>
+    public sealed class Camera : Behaviour
+    {
+        private static readonly List<Camera> m_All = new List<Camera>();
+
+        private bool m_Orthographic;
+        private float m_OrthographicSize = 5f;
+
+        public Camera()
+        {
+            m_All.Add(this);
+        }
+
+        /// <summary>The first enabled camera in the scene whose object is tagged "MainCamera".</summary>
+        public static Camera main
+        {
+            get
+            {
+                Scene.EnsureStarted();
+                m_All.RemoveAll(c => c.m_Destroyed);
+                foreach (Camera camera in m_All)
+                {
+                    GameObject go = camera.gameObject;
+                    if (go != null && go.IsInScene && camera.isActiveAndEnabled && go.tag == "MainCamera")
+                    {
+                        return camera;
+                    }
+                }
+                return null;
+            }
+        }
+
+        public bool orthographic { get { return m_Orthographic; } set { m_Orthographic = value; } }
+
+        /// <summary>Half the view height in world units.</summary>
+        public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
+
+        /// <summary>Screen width over height.</summary>
+        public float aspect
+        {
+            get { return Screen.height == 0 ? 1f : (float)Screen.width / Screen.height; }
+        }
+
+        /// <summary>Screen pixels to world; z is the distance in front of the camera.</summary>
+        public Vector3 ScreenToWorldPoint(Vector3 screen)
+        {
+            float unitsPerPixel = PixelsPerUnit == 0f ? 0f : 1f / PixelsPerUnit;
+            Vector3 c = transform.position;
+            return new Vector3(
+                c.x + (screen.x - Screen.width * 0.5f) * unitsPerPixel,
+                c.y + (screen.y - Screen.height * 0.5f) * unitsPerPixel,
+                c.z + screen.z);
+        }
+
+        /// <summary>World to screen pixels; z is the distance in front of the camera.</summary>
+        public Vector3 WorldToScreenPoint(Vector3 world)
+        {
+            Vector3 c = transform.position;
+            return new Vector3(
+                (world.x - c.x) * PixelsPerUnit + Screen.width * 0.5f,
+                (world.y - c.y) * PixelsPerUnit + Screen.height * 0.5f,
+                world.z - c.z);
+        }
+
+        private float PixelsPerUnit
+        {
+            get { return m_OrthographicSize == 0f ? 0f : Screen.height * 0.5f / m_OrthographicSize; }
+        }
+    }
+}

@@ -1,0 +1,23 @@
+// Stand-in for the TextMeshPro text components (namespace TMPro): a plain replacement so the game's scripts run on this machine; not Unity.
+using UnityEngine.UI;
+
+namespace TMPro
+{
+    /// <summary>Base of the TextMeshPro texts.</summary>
+    public class TMP_Text : MaskableGraphic
+    {
+        private string m_Text = "";
+
+        public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
+    }
+
+    /// <summary>A text in the world.</summary>
+    public class TextMeshPro : TMP_Text
+    {
+    }
+
+    /// <summary>A text in the UI.</summary>
+    public class TextMeshProUGUI : TMP_Text
+    {
+    }
+}

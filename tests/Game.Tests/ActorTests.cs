@@ -1,0 +1,353 @@
+using System.Collections.Generic;
+using Actor;
+using TMPro;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// J13 to J18: residents' stats, texts, choices, ideas, bubbles and the enemies they see.
+/// </summary>
+public class ActorTests
+{
+    static RiskerModel Risker => Model<RiskerModel, RiskerModelEvent>.Instance;
+    static BuildModel Build => Model<BuildModel, BuildModelEventType>.Instance;
+
+    /// <summary>
+    /// The resident with the default map's one home (it got it first), or a homeless one.
+    /// </summary>
+    static RiskerActor Resident(bool hasHome)
+    {
+        List<long> list = Risker.GetResidentList();
+        for (int i = 0; i < list.Count; i++)
+        {
+            RiskerActor actor = MapManager.Instance.GetUnit<RiskerActor>(list[i]);
+            if ((actor.Home > 0) == hasHome)
+            {
+                return actor;
+            }
+        }
+        return null;
+    }
+
+    /// <summary>
+    /// A resident whose state has no ideas, so nothing it does gets in a test's way.
+    /// </summary>
+    static RiskerActor StillResident(bool hasHome)
+    {
+        RiskerActor actor = Resident(hasHome);
+        actor.IdeaStateType = IdeaStateType.BattleActor;
+        return actor;
+    }
+
+    static BuildProxy Workshop => Build.GetSingleBuild(BuildType.Research);
+
+    static BuildProxy NewBuild(int configId, Vector2Int cell)
+    {
+        Map.BuildConfigLO lo = Map.BuildConfigLO.Get(configId);
+        BuildVo vo = Build.GetBuildVoFromLo(lo, cell);
+        vo.Level = 1;
+        vo.ProVo = Model<BattleModel, BaseModelEvent>.Instance.GetBuildProVo(lo.Type, 1);
+        Build.CreateBuild(vo);
+        return Build.GetBuild(vo.Id);
+    }
+
+    /// <summary>
+    /// The resident with the home, made diligent (its work idea always hits) and started again.
+    /// </summary>
+    static RiskerActor Worker()
+    {
+        RiskerActor worker = Resident(true);
+        Risker.GetRiskerVo(worker.Id).Natures = new List<int> { 1 };
+        worker.IdeaStateType = IdeaStateType.Reset;
+        return worker;
+    }
+
+    [Fact]
+    public void J13_StatsComeFromLevelAbilitiesEquipmentRankNatureAndBuffs()
+    {
+        TestGame.Boot();
+        RiskerActor actor = StillResident(true);
+        RiskerVo vo = Risker.GetRiskerVo(actor.Id);
+        Assert.Equal(actor.ProVo.HpMax, actor.ProVo.Hp);
+
+        vo.Level = 3;
+        vo.BaseProVo.BattleAbility = 4;
+        vo.Equips = new List<int> { 1, 2 };
+        vo.Rank = 2;
+        vo.Buffs.Add(new Buffs.BuffParser { Tag = "Energy", ProType = ActorProType.Happiness, Value = 5, Desc = "Buff_Rested" });
+        vo.ProVo.Hp = vo.ProVo.HpMax / 2;
+        ActorProUtils.RefreshResidentPro(actor);
+
+        // Settings: Hp 100 + 10 a level + 2 a battle ability; Atk 10 + 2 + 1; Def 5 + 1 + 0.5.
+        Assert.Equal(100 + 20 + 8 + 20, actor.ProVo.HpMax);
+        Assert.Equal(74, actor.ProVo.Hp);
+        Assert.Equal(10 + 4 + 4 + 5 + 3, actor.ProVo.Atk);
+        Assert.Equal(5 + 2 + 2 + 2, actor.ProVo.Def);
+        float rate = NatureConfigLO.Get(vo.Natures[0]).Pro[ActorProType.Happiness];
+        Assert.Equal(60 + Mathf.FloorToInt(60 * rate) + 5, actor.ProVo.Happiness);
+        Assert.Equal(1.5f * 1.04f, actor.ProVo.MoveSpeed, 4);
+        Assert.Equal(1.2f, actor.ProVo.WorkSpeed, 4);
+        Assert.Equal(1f, actor.ProVo.AtkRange);
+
+        vo.Equips = new List<int> { 4 };
+        ActorProUtils.RefreshResidentPro(actor);
+        Assert.Equal(3f, actor.ProVo.AtkRange);
+
+        EnemyActor enemy = EnemyActor.Create(new Vector2Int(12, 12), 3);
+        Assert.Equal(200 + 100, enemy.Vo.ProVo.HpMax);
+        Assert.Equal(enemy.Vo.ProVo.HpMax, enemy.Vo.ProVo.Hp);
+        Assert.Equal(20 + 10, enemy.Vo.ProVo.Atk);
+        Assert.Equal(10 + 4, enemy.Vo.ProVo.Def);
+    }
+
+    [Fact]
+    public void J14_TipsAndDescriptionsReadTheResident()
+    {
+        TestGame.Boot();
+        RiskerActor worker = StillResident(true);
+        RiskerActor homeless = StillResident(false);
+        RiskerVo vo = Risker.GetRiskerVo(worker.Id);
+        vo.WorkTimes = 4;
+
+        string tips = ActorProUtils.GetRankTips(worker.Id);
+        Assert.Contains("军衔:Private", tips);
+        Assert.Contains("下一级:Corporal", tips);
+        Assert.Contains("工作次数(4/10)", tips);
+        Assert.Contains("工作速度+10%", tips);
+        vo.Rank = 3;
+        Assert.DoesNotContain("下一级", ActorProUtils.GetRankTips(worker.Id));
+
+        Assert.Null(ActorProUtils.GetProTips(worker.Id, ActorProUtils.EnergyBuffTag));
+        Assert.Null(ActorProUtils.GetHappinessTips(worker.Id));
+        vo.Buffs.Add(new Buffs.BuffParser { Tag = "Energy", ProType = ActorProType.Happiness, Value = -5, Desc = "Buff_Tired" });
+        vo.Buffs.Add(new Buffs.BuffParser { Tag = "Health", ProType = ActorProType.Happiness, Value = 3, Desc = "Buff_Fit" });
+        Assert.Equal("Buff_Tired Happiness-5", ActorProUtils.GetProTips(worker.Id, ActorProUtils.EnergyBuffTag));
+        Assert.Equal("Buff_Tired Happiness-5\nBuff_Fit Happiness+3", ActorProUtils.GetHappinessTips(worker.Id));
+
+        Assert.Equal("Unassigned", ActorProUtils.GetWorkerStateDesc(worker));
+        Build.AssignProduceWork(Workshop.Id, worker.Id);
+        Assert.Equal("Workshop", ActorProUtils.GetWorkerStateDesc(worker));
+        Assert.Equal("No home", ActorProUtils.GetWorkerStateDesc(homeless));
+        Assert.Equal(worker.Name + "/" + homeless.Name, ActorProUtils.GetActorsName(new List<long> { worker.Id, homeless.Id }, "/"));
+
+        ItemVoData item = new ItemVoData { Vo = new ItemVo { Id = 1, Amount = 1, Durability = 0.5f } };
+        string tooltip = EquipUtils.GetEquipTooltip(item);
+        Assert.Contains("Attack:5", tooltip);
+        Assert.Contains("Durability:0.5/100(1%)", tooltip);
+        Assert.EndsWith("A plain sword.", tooltip);
+        Assert.Equal(new List<string> { "HP:20", "Defence:2" }, EquipUtils.GetEquipProDescList(Items.ItemConfigLO.Get(2)));
+    }
+
+    [Fact]
+    public void J15_ListsConditionsAndActions()
+    {
+        TestGame.Boot();
+        RiskerActor worker = StillResident(true);
+        List<RiskerVo> workers = ActorProUtils.GetValidWorkerList();
+        Assert.Equal(3, workers.Count);
+        Assert.Equal(worker.Id, workers[0].Id);
+
+        // A resident in an exploring team goes after those free of it, though it has a home.
+        Risker.GetRiskerVo(worker.Id).BattleIndex = 1;
+        List<RiskerVo> battle = ActorProUtils.GetValidBattleActorList();
+        Assert.Equal(worker.Id, battle[2].Id);
+        Assert.Equal("Exploring", ActorProUtils.GetToBattleResidentStateDesc(worker));
+
+        IdeaParserConfigLO lo = IdeaParserConfigLO.Get(2);
+        worker.Happiness = 40;
+        Assert.True(ActorProUtils.CheckProCondition(worker, lo.ProType, lo, 0));
+        Assert.False(ActorProUtils.CheckProCondition(worker, lo.ProType, lo, 20));
+        Assert.True(ActorProUtils.CheckProCondition(worker, ActorProType.Null, lo, 20));
+        Assert.True(ActorProUtils.CheckProCondition(worker, ActorProType.Happiness, IdeaParserConfigLO.Get(1), 0));
+        Assert.True(ActorProUtils.CheckProCondition(worker, ActorProType.Happiness, new IdeaParserConfigLO { Expression = "==", Value = 30 }, 10));
+
+        Assert.Equal(ActionType.GunIdle, ActorProUtils.GetRiskerAction(ActionStateType.Fight, ActionType.Idle, ItemMinorType.GunWeapon));
+        Assert.Equal(ActionType.MeleeAttack, ActorProUtils.GetRiskerAction(ActionStateType.Fight, ActionType.Attack, ItemMinorType.MeleeWeapon));
+        Assert.Equal(ActionType.Idle, ActorProUtils.GetRiskerAction(ActionStateType.Null, ActionType.Idle, ItemMinorType.BombWeapon));
+        Assert.Equal(ActionType.UpWalk, ActorProUtils.GetVehicleAction(ActionType.Walk, DirectionType.LeftUp));
+        Assert.Equal(ActionType.DownIdle, ActorProUtils.GetVehicleAction(ActionType.Idle, DirectionType.RightDown));
+        Assert.Equal(ActionType.Idle, ActorProUtils.GetVehicleAction(ActionType.Idle, DirectionType.Right));
+        Assert.Null(ActorProUtils.GetRandomFeeling(new List<string>()));
+        Assert.Equal("a", ActorProUtils.GetRandomFeeling(new List<string> { "a" }));
+    }
+
+    [Fact]
+    public void J16_AResidentWalksToTheWorkshopWorksAndTheStoreFills()
+    {
+        TestGame.Boot();
+        Assert.Equal(IdeaStateType.Idle, Singleton<IdeaManager>.Instance.GetDefaultIdeaState(UnitType.Risker));
+        Assert.Equal(new List<int> { 1, 2 }, Singleton<IdeaManager>.Instance.GetIdeaList(IdeaStateType.Idle).ConvertAll(e => e.id));
+        Assert.Null(Singleton<IdeaManager>.Instance.GetIdeaList(IdeaStateType.BattleActor));
+
+        RiskerActor worker = Worker();
+        TestGame.Run(1);
+        Assert.Equal("Work", worker.CurIdea.Idea);
+        TestGame.Run(15);
+        Assert.True(Workshop.GetItemAmount(1) > 0);
+        Assert.True(worker.WorkTimes > 0);
+        Assert.True(Workshop.IsPrepareEntry(worker.Position));
+        // The homeless ones only wait.
+        Assert.Equal("Wait", Resident(false).CurIdea.Idea);
+    }
+
+    [Fact]
+    public void J16_BrokenOffTheResidentGivesUpItsJobAndAWaitYieldsToAForcedWork()
+    {
+        TestGame.Boot();
+        RiskerActor worker = Worker();
+        RiskerActor other = Resident(false);
+        TestGame.Run(0.2f);
+        Assert.Equal("MoveToJobBehaviour", worker.CurIdea.BehaviourName);
+        Assert.False(Workshop.HasAnyValidJob(other.Id));
+
+        worker.IdeaStateType = IdeaStateType.BattleActor;
+        Assert.Null(worker.CurIdea);
+        Assert.True(Workshop.HasAnyValidJob(other.Id));
+
+        // With no task there is no job, so the resident waits; the task brings the job back and the
+        // forced work idea takes the wait's place at once.
+        worker.IdeaStateType = IdeaStateType.Reset;
+        Workshop.SetJobTask(0);
+        TestGame.Run(0.1f);
+        Assert.Equal("Wait", worker.CurIdea.Idea);
+        Workshop.SetJobTask(1);
+        Assert.Equal("Work", worker.CurIdea.Idea);
+    }
+
+    [Fact]
+    public void J16_WorkLiesInTheHomesAreaOrOnlyWhereTheResidentIsAssigned()
+    {
+        TestGame.Boot();
+        RiskerActor worker = StillResident(true);
+        BuildProxy near = NewBuild(4, new Vector2Int(8, 3));
+        BuildProxy far = NewBuild(4, new Vector2Int(20, 3));
+        Assert.True(worker.IsValidWorkRect(near));
+        Assert.False(worker.IsValidWorkRect(far));
+        Assert.False(StillResident(false).IsValidWorkRect(near));
+
+        Build.AssignProduceWork(far.Id, worker.Id);
+        Assert.True(worker.IsValidWorkRect(far));
+        Assert.False(worker.IsValidWorkRect(near));
+    }
+
+    [Fact]
+    public void J16_ANatureChangesAnIdeasConditionAndAFallenResidentNeedsAid()
+    {
+        TestGame.Boot();
+        RiskerActor actor = StillResident(true);
+        IdeaParser idea = Singleton<PoolManager>.Instance.Impl<IdeaParser>();
+        idea.Init(actor, IdeaParserConfigLO.Get(2));
+        actor.Happiness = 25;
+        Assert.False(idea.IsNeeds());
+        Assert.Equal(10, idea.Priority);
+        idea.UpdateNatureFix(NatureConfigLO.Get(1));
+        Assert.True(idea.IsNeeds());
+        Assert.Equal(12, idea.Priority);
+        Singleton<PoolManager>.Instance.Recover(idea);
+
+        actor.IdeaStateType = IdeaStateType.Reset;
+        actor.Health = 0;
+        Assert.True(actor.IsDead);
+        Assert.Equal(IdeaStateType.FallDown, actor.IdeaStateType);
+        Assert.True(Model<JobModel, BaseModelEvent>.Instance.IsNeedAid(actor.Id));
+        Assert.Equal("Fallen", ActorProUtils.GetToBattleResidentStateDesc(actor));
+        TestGame.Run(0.1f);
+        Assert.Equal("FallDown", actor.CurIdea.Idea);
+    }
+
+    [Fact]
+    public void J16_ResidentsComeBackFromTheSaveFallenOnesToo()
+    {
+        TestGame.Boot();
+        RiskerActor worker = StillResident(true);
+        Risker.GetRiskerVo(worker.Id).Equips.Add(3);
+        long id = worker.Id;
+        string name = worker.Name;
+        RiskerActor fallen = Resident(false);
+        fallen.Health = 0;
+        TestGame.Restart();
+        Assert.Equal(3, Risker.GetResidentList().Count);
+        RiskerActor loaded = MapManager.Instance.GetUnit<RiskerActor>(id);
+        Assert.Equal(name, loaded.Name);
+        Assert.True(loaded.Home > 0);
+        Assert.Equal(4, loaded.GetUsingEquipFixPro(ActorProType.Def));
+        // A resident saved fallen is fallen again and needs aid.
+        TestGame.Run(0.1f);
+        Assert.Equal(IdeaStateType.FallDown, MapManager.Instance.GetUnit<RiskerActor>(fallen.Id).IdeaStateType);
+        Assert.True(Model<JobModel, BaseModelEvent>.Instance.IsNeedAid(fallen.Id));
+    }
+
+    [Fact]
+    public void J17_BubblesShowOneAtATimeHideAndCoolDown()
+    {
+        TestGame.Boot();
+        RiskerActor actor = StillResident(false);
+        GameObject chat = actor.transform.Find("ActorChatPopGo(Clone)").gameObject;
+        TextMeshPro text = chat.transform.Find("ActorChatPop/Text").GetComponent<TextMeshPro>();
+        TestGame.Run(2.1f);
+
+        actor.ChatPop("Hello", 10);
+        Assert.True(chat.activeSelf);
+        Assert.Equal("Hello", text.text);
+        actor.ChatPop("Other", 0);
+        Assert.Equal("Hello", text.text);
+        TestGame.Run(2.1f);
+        Assert.False(chat.activeSelf);
+        actor.ChatPop("Hello", 10);
+        Assert.False(chat.activeSelf);
+        actor.ChatPop("Other", 0);
+        Assert.True(chat.activeSelf);
+
+        GameObject think = actor.transform.Find("ActorThinkingPop(Clone)").gameObject;
+        actor.ThinkPop(ActorFeelingType.Happy, 1, 5);
+        Assert.True(think.activeSelf);
+        Assert.Equal("Happy", think.transform.Find("IconRoot/PopIcon").GetComponent<SpriteRenderer>().sprite.name);
+        TestGame.Run(1.1f);
+        Assert.False(think.activeSelf);
+        actor.ThinkPop(ActorFeelingType.Happy, 1, 5);
+        Assert.False(think.activeSelf);
+        // No duration: it stays up.
+        actor.ThinkPop(ActorFeelingType.Hurt, 0, 5);
+        TestGame.Run(3);
+        Assert.True(think.activeSelf);
+    }
+
+    [Fact]
+    public void J18_TheNearestReachableLivingEnemyInSightIsFound()
+    {
+        TestGame.Boot();
+        RiskerActor actor = StillResident(false);
+        Vector2Int cell = MapManager.Instance.GetIsoPosition(actor.Position);
+        Assert.Null(ActorProUtils.GetValidViewRangeEnemy(actor));
+
+        // The nearer enemy is walled in, so the farther one is the one found.
+        EnemyActor walled = EnemyActor.Create(cell + new Vector2Int(0, 2), 1);
+        EnemyActor open = EnemyActor.Create(cell + new Vector2Int(3, 0), 1);
+        EnemyActor far = EnemyActor.Create(cell + new Vector2Int(12, 0), 1);
+        Vector2Int[] around = { new Vector2Int(1, 0), new Vector2Int(-1, 0), new Vector2Int(0, 1), new Vector2Int(0, -1) };
+        foreach (Vector2Int step in around)
+        {
+            NewBuild(10, cell + new Vector2Int(0, 2) + step);
+        }
+        TestGame.Run(0.1f);
+        Assert.Equal(2, actor.ViewRangeHandler.GetEnemyCount(UnitType.All));
+        Assert.Same(open, ActorProUtils.GetValidViewRangeEnemy(actor));
+
+        open.FixHp(-open.Vo.ProVo.Hp);
+        Assert.True(open.IsDead);
+        Assert.Null(MapManager.Instance.GetUnit(open.Id));
+        TestGame.Run(0.1f);
+        Assert.Null(ActorProUtils.GetValidViewRangeEnemy(actor));
+        Assert.NotNull(far);
+    }
+
+    [Fact]
+    public void J18_ATowerShootsAnEnemyInItsRange()
+    {
+        TestGame.Boot();
+        BuildProxy tower = Build.GetSingleBuild(BuildType.ArrowTower);
+        EnemyActor enemy = EnemyActor.Create(tower.IsoPosition + new Vector2Int(1, 1), 1);
+        TestGame.Run(3);
+        Assert.True(enemy.Vo.ProVo.Hp < enemy.Vo.ProVo.HpMax);
+    }
+}

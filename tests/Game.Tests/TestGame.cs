@@ -1,0 +1,93 @@
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Boots the game as the host player does: a fresh scene, fresh singletons and models, a new save
+/// folder, GameMain in the scene, and frames until the build menu is open.
+/// </summary>
+public static class TestGame
+{
+    public const float Frame = 1f / 30f;
+
+    public static string SaveDir { get; private set; }
+
+    public static GameMain Boot(string saveDir = null)
+    {
+        StandIn.Reset();
+        ResetSingletons();
+        SaveDir = saveDir ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        StandIn.PersistentDataPath = SaveDir;
+        GameMain main = new GameObject("GameMain").AddComponent<GameMain>();
+        for (int i = 0; i < 600 && !Singleton<UIManager>.Instance.IsOpen(typeof(BottomMenuPanel)); i++)
+        {
+            StandIn.Tick(Frame);
+        }
+        Assert.True(Singleton<UIManager>.Instance.IsOpen(typeof(BottomMenuPanel)), "the game did not start");
+        return main;
+    }
+
+    /// <summary>
+    /// Quits (the models save) and boots again on the same save folder.
+    /// </summary>
+    public static GameMain Restart()
+    {
+        StandIn.Quit();
+        return Boot(SaveDir);
+    }
+
+    public static void Run(float seconds)
+    {
+        for (int i = 0, frames = Mathf.RoundToInt(seconds / Frame); i < frames; i++)
+        {
+            StandIn.Tick(Frame);
+        }
+    }
+
+    public static void Click(string path)
+    {
+        GameObject go = StandIn.Find(path);
+        Assert.True(go != null, "no object at " + path);
+        StandIn.Click(go);
+        StandIn.Tick(Frame);
+    }
+
+    public static void Mouse(float x, float y)
+    {
+        StandIn.SetMousePosition(x, y);
+    }
+
+    public static void Press(int button)
+    {
+        StandIn.SetMouseButton(button, true);
+        StandIn.Tick(Frame);
+    }
+
+    public static void Release(int button)
+    {
+        StandIn.SetMouseButton(button, false);
+        StandIn.Tick(Frame);
+    }
+
+    /// <summary>
+    /// Drops every singleton and model instance of the game, so the next use makes a new one.
+    /// </summary>
+    private static void ResetSingletons()
+    {
+        foreach (Type type in typeof(GameMain).Assembly.GetTypes())
+        {
+            for (Type t = type.BaseType; t != null; t = t.BaseType)
+            {
+                if (t.IsGenericType && !t.ContainsGenericParameters
+                    && (t.GetGenericTypeDefinition() == typeof(Singleton<>) || t.GetGenericTypeDefinition() == typeof(Model<,>)))
+                {
+                    t.GetField("s_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+                }
+            }
+        }
+    }
+}
