@@ -123,10 +123,17 @@ public class GameMain : MonoBehaviour, IProgressHandler
         Model<SystemModel, BaseModelEvent>.Instance.SaveCacheData();
         Model<UserModel, UserModelEventType>.Instance.SaveCacheData();
         Model<WalletModel, WalletModelEvent>.Instance.SaveCacheData();
+        Model<PlayerBuffModel, PlayerBuffModelEventType>.Instance.SaveCacheData();
+        Model<RewardModel, BaseModelEvent>.Instance.SaveCacheData();
+        Model<ItemModel, BaseModelEvent>.Instance.SaveCacheData();
+        Model<TipModel, TipModelEventType>.Instance.SaveCacheData();
+        Model<VisitorModel, VisitorModelEventType>.Instance.SaveCacheData();
+        Model<BattleModel, BaseModelEvent>.Instance.SaveCacheData();
+        Model<JobModel, BaseModelEvent>.Instance.SaveCacheData();
         Model<MapModel, MapModelEventType>.Instance.SaveCacheData();
         Model<BuildModel, BuildModelEventType>.Instance.SaveCacheData();
         Model<RiskerModel, RiskerModelEvent>.Instance.SaveCacheData();
-        Model<TipModel, TipModelEventType>.Instance.SaveCacheData();
+        Model<GuideModel, GuideModelEventType>.Instance.SaveCacheData();
         Debug.Log("GameMain: saved");
     }
 }

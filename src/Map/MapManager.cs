@@ -152,9 +152,17 @@ public class MapManager : Singleton<MapManager>
         }
     }
 
+    /// <summary>
+    /// A pooled unit, such as a building, is recovered too: it leaves the map with its parts.
+    /// </summary>
     public void RemoveUnit(IUnit unit)
     {
         m_Units.Remove(unit.Id);
+        IPoolInstance item = unit as IPoolInstance;
+        if (item != null)
+        {
+            item.Recover();
+        }
     }
 
     /// <summary>

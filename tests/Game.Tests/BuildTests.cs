@@ -189,7 +189,10 @@ public class BuildTests
         MapModel map = Model<MapModel, MapModelEventType>.Instance;
         Assert.Equal(AStarNodeState.Blocked, map.GetNode(home.IsoPosition).Type);
 
+        GameObject homeGo = home.gameObject;
         Builds.RemoveBuild(home.Id);
+        // It leaves the map: hidden, its proxy gone at the frame's end.
+        Assert.False(homeGo.activeSelf);
         Assert.False(Builds.HasBuild(home.Id));
         Assert.Null(Builds.GetBuild(home.IsoPosition));
         Assert.False(map.MapVo.Builds.ContainsKey(home.Id));

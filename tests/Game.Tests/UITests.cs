@@ -136,8 +136,12 @@ public class UITests
         InputType[] modes = { InputType.RoadPreview, InputType.DismantlePreview, InputType.BuildMove, InputType.Repair };
         for (int i = 0; i < modes.Length; i++)
         {
+            UI.Open(typeof(BuildPreviewPanel), LayerType.Menu, BuildPageType.Base);
             TestGame.Click(Build + "ScrollView/BuildItem[" + (6 + i) + "]");
             Assert.Equal(modes[i], Singleton<InputManager>.Instance.Type);
+            // The menu makes way for the mode.
+            Assert.False(UI.IsOpen(typeof(BuildPreviewPanel)));
+            Singleton<InputManager>.Instance.ChangeModel(InputType.Common);
         }
     }
 
