@@ -1,20 +1,15 @@
 // Stand-in for DOTween's DG.Tweening Tween, Tweener, Ease and TweenCallback: a plain replacement so the game's scripts run on this machine; not DOTween.
 using System;
-using UnityEngine;
 
 namespace DG.Tweening
 {
     /// <summary>A callback a tween calls.</summary>
     public delegate void TweenCallback();
 
-    /// <summary>Easing functions for a tween's progress.</summary>
+    /// <summary>Easing of a tween's progress; only Linear is used, so tweens here are all linear.</summary>
     public enum Ease
     {
-        Linear,
-        InQuad,
-        OutQuad,
-        InOutQuad,
-        OutBack
+        Linear
     }
 
     /// <summary>
@@ -39,12 +34,6 @@ namespace DG.Tweening
             }
         }
 
-        /// <summary>True until the tween completes or is killed.</summary>
-        public bool IsActive()
-        {
-            return m_Active;
-        }
-
         internal abstract void Complete();
 
         /// <summary>Advances by dt; false once the tween is over.</summary>
@@ -58,9 +47,7 @@ namespace DG.Tweening
     /// </summary>
     public abstract class Tweener : Tween
     {
-        private Ease m_Ease = Ease.OutQuad;
         private TweenCallback m_OnComplete;
-        private float m_Delay;
         private float m_Elapsed;
         private bool m_Started;
         private readonly float m_Duration;
@@ -72,7 +59,6 @@ namespace DG.Tweening
 
         public Tweener SetEase(Ease ease)
         {
-            m_Ease = ease;
             return this;
         }
 
@@ -82,25 +68,8 @@ namespace DG.Tweening
             return this;
         }
 
-        /// <summary>Waits this many seconds before the tween starts.</summary>
-        public Tweener SetDelay(float delay)
-        {
-            m_Delay = delay;
-            return this;
-        }
-
         internal override bool Step(float dt)
         {
-            if (m_Delay > 0f)
-            {
-                m_Delay -= dt;
-                if (m_Delay > 0f)
-                {
-                    return true;
-                }
-                dt = -m_Delay;
-                m_Delay = 0f;
-            }
             if (!m_Started)
             {
                 m_Started = true;
@@ -113,7 +82,7 @@ namespace DG.Tweening
                 Complete();
                 return false;
             }
-            Apply(Evaluate(m_Ease, m_Elapsed / m_Duration));
+            Apply(m_Elapsed / m_Duration);
             return true;
         }
 
@@ -131,27 +100,8 @@ namespace DG.Tweening
         /// <summary>Reads the target's current value as the start.</summary>
         protected abstract void CaptureStart();
 
-        /// <summary>Sets the target's value at eased progress t (1 = the end value).</summary>
+        /// <summary>Sets the target's value at progress t (1 = the end value).</summary>
         protected abstract void Apply(float t);
-
-        private static float Evaluate(Ease ease, float t)
-        {
-            switch (ease)
-            {
-                case Ease.InQuad:
-                    return t * t;
-                case Ease.OutQuad:
-                    return -t * (t - 2f);
-                case Ease.InOutQuad:
-                    return t < 0.5f ? 2f * t * t : -1f + (4f - 2f * t) * t;
-                case Ease.OutBack:
-                    const float s = 1.70158f;
-                    float u = t - 1f;
-                    return u * u * ((s + 1f) * u + s) + 1f;
-                default:
-                    return t;
-            }
-        }
     }
 
     /// <summary>

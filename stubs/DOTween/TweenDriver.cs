@@ -1,27 +1,10 @@
-// Stand-in for DOTween's update loop (static class DOTween and its hidden "[DOTween]" object): a plain replacement so the game's scripts run on this machine; not DOTween.
+// Stand-in for DOTween's update loop (its hidden "[DOTween]" object): a plain replacement so the game's scripts run on this machine; not DOTween.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 
 namespace DG.Tweening
 {
-    /// <summary>
-    /// Global tween controls.
-    /// </summary>
-    public static class DOTween
-    {
-        /// <summary>Kills every tween (completing them when asked); returns how many.</summary>
-        public static int KillAll(bool complete = false)
-        {
-            Tween[] all = TweenDriver.Snapshot();
-            foreach (Tween tween in all)
-            {
-                tween.Kill(complete);
-            }
-            return all.Length;
-        }
-    }
-
     /// <summary>
     /// The hidden "[DOTween]" object's script: each Update advances every active tween by
     /// Time.deltaTime. It is created when a tween starts and recreated if it was destroyed.
@@ -37,9 +20,7 @@ namespace DG.Tweening
             {
                 // A driver destroyed with the scene (StandIn.Reset) left only stale tweens behind.
                 m_Tweens.Clear();
-                GameObject go = new GameObject("[DOTween]");
-                UnityEngine.Object.DontDestroyOnLoad(go);
-                m_Instance = go.AddComponent<TweenDriver>();
+                m_Instance = new GameObject("[DOTween]").AddComponent<TweenDriver>();
             }
             m_Tweens.Add(tween);
         }
@@ -49,15 +30,10 @@ namespace DG.Tweening
             m_Tweens.Remove(tween);
         }
 
-        internal static Tween[] Snapshot()
-        {
-            return m_Tweens.ToArray();
-        }
-
         private void Update()
         {
             float dt = Time.deltaTime;
-            foreach (Tween tween in Snapshot())
+            foreach (Tween tween in m_Tweens.ToArray())
             {
                 if (!tween.m_Active)
                 {

@@ -47,7 +47,7 @@ internal static class Program
         new GameObject("GameMain").AddComponent(s_MainType);
 
         string[] lines = File.ReadAllLines(script);
-        for (int i = 0; i < lines.Length && !StandIn.QuitRequested; i++)
+        for (int i = 0; i < lines.Length; i++)
         {
             string line = lines[i];
             int hash = line.IndexOf('#');
@@ -126,10 +126,10 @@ internal static class Program
         }
     }
 
-    /// <summary>Runs frames of 1/30 s, stopping early if the game asked to quit.</summary>
+    /// <summary>Runs frames of 1/30 s.</summary>
     private static void Frames(int count)
     {
-        for (int i = 0; i < count && !StandIn.QuitRequested; i++)
+        for (int i = 0; i < count; i++)
         {
             StandIn.Tick(FrameTime);
         }

@@ -24,58 +24,26 @@ namespace UnityEngine
             }
             internal set { m_PersistentDataPath = value; }
         }
-
-        public static bool isPlaying
-        {
-            get { return true; }
-        }
-
-        /// <summary>Asks the host to stop after the current frame (StandIn.QuitRequested).</summary>
-        public static void Quit()
-        {
-            StandIn.QuitRequested = true;
-        }
     }
 
     /// <summary>
-    /// Frame timing; the host's StandIn.Tick advances it. All times are simulated, not wall-clock.
+    /// Frame timing, advanced by StandIn.Tick; simulated, not wall-clock.
     /// </summary>
     public static class Time
     {
-        private static float m_TimeScale = 1f;
-
-        public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
-        public static float time { get; internal set; }
-        public static float unscaledTime { get; internal set; }
-        public static float realtimeSinceStartup { get; internal set; }
-        public static int frameCount { get; internal set; }
-
-        public static float timeScale
-        {
-            get { return m_TimeScale; }
-            set { m_TimeScale = value < 0f ? 0f : value; }
-        }
+        public static float deltaTime { get; private set; }
+        public static float time { get; private set; }
 
         internal static void Advance(float dt)
         {
-            unscaledDeltaTime = dt;
-            deltaTime = dt * m_TimeScale;
-            time += deltaTime;
-            unscaledTime += dt;
-            realtimeSinceStartup += dt;
-            frameCount++;
+            deltaTime = dt;
+            time += dt;
         }
 
         internal static void Reset()
         {
             deltaTime = 0f;
-            unscaledDeltaTime = 0f;
             time = 0f;
-            unscaledTime = 0f;
-            realtimeSinceStartup = 0f;
-            frameCount = 0;
-            m_TimeScale = 1f;
         }
     }
 
@@ -149,11 +117,11 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// The window size in pixels: 1280x720 unless the host sets it.
+    /// The window size in pixels: 1280x720.
     /// </summary>
     public static class Screen
     {
-        public static int width { get; internal set; } = 1280;
-        public static int height { get; internal set; } = 720;
+        public static int width { get; } = 1280;
+        public static int height { get; } = 720;
     }
 }

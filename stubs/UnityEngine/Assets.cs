@@ -1,5 +1,4 @@
-// Stand-in for Unity's asset types (Sprite, Texture, Texture2D, TextAsset, AudioClip, ScriptableObject): a plain replacement so the game's scripts run on this machine; not Unity.
-using System;
+// Stand-in for Unity's asset types (Sprite, TextAsset, AudioClip, ScriptableObject): a plain replacement so the game's scripts run on this machine; not Unity.
 
 namespace UnityEngine
 {
@@ -8,54 +7,29 @@ namespace UnityEngine
     {
     }
 
-    /// <summary>A texture; type only.</summary>
-    public class Texture : Object
-    {
-    }
-
-    /// <summary>A 2D texture; type only (loaded from a .png).</summary>
-    public class Texture2D : Texture
-    {
-    }
-
-    /// <summary>A text file loaded from Resources (.json or .txt).</summary>
+    /// <summary>A text file loaded from Resources (.json).</summary>
     public class TextAsset : Object
     {
-        private string m_Text = "";
-
-        public TextAsset()
-        {
-        }
+        private readonly string m_Text;
 
         public TextAsset(string text)
         {
-            m_Text = text ?? "";
+            m_Text = text;
         }
 
         public string text
         {
             get { return m_Text; }
         }
-
-        public override string ToString()
-        {
-            return m_Text;
-        }
     }
 
-    /// <summary>A sound; only its name (loaded from a placeholder .wav).</summary>
+    /// <summary>A sound; only its name (loaded from a .wav).</summary>
     public sealed class AudioClip : Object
     {
     }
 
-    /// <summary>
-    /// A data object outside the scene; loaded from a .asset file or made with CreateInstance.
-    /// </summary>
+    /// <summary>A data object outside the scene, loaded from a .asset file.</summary>
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject
-        {
-            return (T)Activator.CreateInstance(typeof(T), true);
-        }
     }
 }

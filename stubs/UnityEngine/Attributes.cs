@@ -9,79 +9,28 @@ namespace UnityEngine
     {
     }
 
-    /// <summary>Makes a private field part of the copied state (Instantiate).</summary>
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class SerializeField : Attribute
-    {
-    }
-
-    /// <summary>Hides a field from the inspector; no effect here.</summary>
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class HideInInspector : Attribute
-    {
-    }
-
-    /// <summary>AddComponent first adds the components named here when they are missing.</summary>
+    /// <summary>AddComponent first adds the component named here when it is missing.</summary>
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
     public sealed class RequireComponent : Attribute
     {
         public RequireComponent(Type requiredComponent)
         {
-            Types = new[] { requiredComponent };
+            Type = requiredComponent;
         }
 
-        internal Type[] Types { get; }
-    }
-
-    /// <summary>AddComponent refuses a second component of this type on one object.</summary>
-    [AttributeUsage(AttributeTargets.Class, Inherited = false)]
-    public sealed class DisallowMultipleComponent : Attribute
-    {
-    }
-
-    /// <summary>An inspector header; no effect here.</summary>
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public sealed class HeaderAttribute : Attribute
-    {
-        public HeaderAttribute(string header)
-        {
-            this.header = header;
-        }
-
-        public readonly string header;
-    }
-
-    /// <summary>An inspector tooltip; no effect here.</summary>
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class TooltipAttribute : Attribute
-    {
-        public TooltipAttribute(string tooltip)
-        {
-            this.tooltip = tooltip;
-        }
-
-        public readonly string tooltip;
+        internal Type Type { get; }
     }
 
     /// <summary>Where text sits in its box.</summary>
     public enum TextAnchor
     {
-        UpperLeft,
-        UpperCenter,
-        UpperRight,
-        MiddleLeft,
-        MiddleCenter,
-        MiddleRight,
-        LowerLeft,
-        LowerCenter,
-        LowerRight
+        MiddleCenter
     }
 
     /// <summary>How a sprite reacts to sprite masks.</summary>
     public enum SpriteMaskInteraction
     {
         None,
-        VisibleInsideMask,
-        VisibleOutsideMask
+        VisibleInsideMask
     }
 }

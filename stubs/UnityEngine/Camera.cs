@@ -4,14 +4,13 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     /// <summary>
-    /// An axis-aligned camera looking along +z. Screen (0, 0) is the bottom-left corner; the view
+    /// An orthographic camera looking along +z. Screen (0, 0) is the bottom-left corner; the view
     /// is 2 * orthographicSize world units high, centred on the camera's position.
     /// </summary>
     public sealed class Camera : Behaviour
     {
         private static readonly List<Camera> m_All = new List<Camera>();
 
-        private bool m_Orthographic;
         private float m_OrthographicSize = 5f;
 
         public Camera()
@@ -19,7 +18,7 @@ namespace UnityEngine
             m_All.Add(this);
         }
 
-        /// <summary>The first enabled camera in the scene whose object is tagged "MainCamera".</summary>
+        /// <summary>The first enabled camera in the scene (the scene's "Main Camera").</summary>
         public static Camera main
         {
             get
@@ -29,7 +28,7 @@ namespace UnityEngine
                 foreach (Camera camera in m_All)
                 {
                     GameObject go = camera.gameObject;
-                    if (go != null && go.IsInScene && camera.isActiveAndEnabled && go.tag == "MainCamera")
+                    if (go != null && go.IsInScene && camera.isActiveAndEnabled)
                     {
                         return camera;
                     }
@@ -38,16 +37,8 @@ namespace UnityEngine
             }
         }
 
-        public bool orthographic { get { return m_Orthographic; } set { m_Orthographic = value; } }
-
         /// <summary>Half the view height in world units.</summary>
         public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
-
-        /// <summary>Screen width over height.</summary>
-        public float aspect
-        {
-            get { return Screen.height == 0 ? 1f : (float)Screen.width / Screen.height; }
-        }
 
         /// <summary>Screen pixels to world; z is the distance in front of the camera.</summary>
         public Vector3 ScreenToWorldPoint(Vector3 screen)

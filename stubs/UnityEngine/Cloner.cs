@@ -8,11 +8,10 @@ using System.Runtime.CompilerServices;
 namespace UnityEngine
 {
     /// <summary>
-    /// Copies objects the way Unity's serializer does: a new instance of each component (field
-    /// initializers run), then its serializable state. Copied are public fields and [SerializeField]
-    /// private fields (and backing fields of public auto-properties) whose type is a primitive, string,
-    /// enum, engine struct, engine object reference (remapped into the copy) or a list/array of these;
-    /// the engine's own components copy all such private fields. Lists and arrays are new ones.
+    /// Copies a GameObject tree the way Unity's serializer does: a new instance of each component
+    /// (field initializers run), then its public fields and public auto-properties (all fields for
+    /// the engine's own components) whose type is a primitive, string, enum, engine struct, engine
+    /// object (remapped into the copy) or a new list/array of these.
     /// </summary>
     internal static class Cloner
     {
@@ -24,41 +23,34 @@ namespace UnityEngine
             {
                 throw new ArgumentException("The Object you want to instantiate is null.");
             }
-            if (original is GameObject || original is Component)
+            GameObject source = (GameObject)original;
+            Dictionary<Object, Object> map = new Dictionary<Object, Object>();
+            GameObject copy = CloneTree(source, map);
+            copy.name = source.name + "(Clone)";
+            foreach (KeyValuePair<Object, Object> pair in map)
             {
-                GameObject sourceGo = original as GameObject ?? ((Component)original).gameObject;
-                Dictionary<Object, Object> map = new Dictionary<Object, Object>();
-                GameObject copy = CloneTree(sourceGo, map);
-                copy.name = sourceGo.name + "(Clone)";
-                foreach (KeyValuePair<Object, Object> pair in map)
+                if (pair.Key is Component)
                 {
-                    if (pair.Key is Component)
-                    {
-                        CopyState(pair.Key, pair.Value, map);
-                    }
+                    CopyState(pair.Key, pair.Value, map);
                 }
-                Transform t = copy.transform;
-                if (hasParent && parent != null)
-                {
-                    t.Attach(parent, -1);
-                }
-                else
-                {
-                    t.Attach(null, -1);
-                    if (sourceGo.transform.m_Parent != null)
-                    {
-                        t.localPosition = sourceGo.transform.position;
-                        t.localEulerAngles = sourceGo.transform.eulerAngles;
-                        t.localScale = sourceGo.transform.lossyScale;
-                    }
-                }
-                Scene.ActivateTree(copy);
-                return map[original];
             }
-            Object clone = (Object)Activator.CreateInstance(original.GetType(), true);
-            CopyState(original, clone, new Dictionary<Object, Object>());
-            clone.name = original.name + "(Clone)";
-            return clone;
+            Transform t = copy.transform;
+            if (hasParent && parent != null)
+            {
+                t.Attach(parent, -1);
+            }
+            else
+            {
+                t.Attach(null, -1);
+                if (source.transform.m_Parent != null)
+                {
+                    t.localPosition = source.transform.position;
+                    t.localEulerAngles = source.transform.eulerAngles;
+                    t.localScale = source.transform.lossyScale;
+                }
+            }
+            Scene.ActivateTree(copy);
+            return copy;
         }
 
         /// <summary>Builds the copy of a hierarchy outside the scene, without messages.</summary>
@@ -67,7 +59,6 @@ namespace UnityEngine
             GameObject go = new GameObject(source.name, false);
             go.m_ActiveSelf = source.m_ActiveSelf;
             go.layer = source.layer;
-            go.tag = source.tag;
             if (source.transform is RectTransform)
             {
                 go.MakeRectTransform();
@@ -90,7 +81,7 @@ namespace UnityEngine
         }
 
         /// <summary>Copies the serializable state of one object onto its copy.</summary>
-        internal static void CopyState(Object source, Object target, Dictionary<Object, Object> map)
+        private static void CopyState(Object source, Object target, Dictionary<Object, Object> map)
         {
             foreach (FieldInfo field in SerializedFields(source.GetType()))
             {
@@ -119,7 +110,7 @@ namespace UnityEngine
                     {
                         continue;
                     }
-                    if (t.Assembly == engine || f.IsPublic || f.IsDefined(typeof(SerializeField), false) || IsPublicAutoProperty(t, f))
+                    if (t.Assembly == engine || f.IsPublic || IsPublicAutoProperty(t, f))
                     {
                         list.Add(f);
                     }

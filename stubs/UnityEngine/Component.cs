@@ -37,25 +37,9 @@ namespace UnityEngine
             }
         }
 
-        public string tag
-        {
-            get { return m_GameObject.tag; }
-            set { m_GameObject.tag = value; }
-        }
-
         public T GetComponent<T>()
         {
             return m_GameObject.GetComponent<T>();
-        }
-
-        public Component GetComponent(Type type)
-        {
-            return m_GameObject.GetComponent(type);
-        }
-
-        public T[] GetComponents<T>()
-        {
-            return m_GameObject.GetComponents<T>();
         }
 
         public T GetComponentInChildren<T>()
@@ -127,8 +111,7 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Base of the game's scripts. It declares no messages: the scene finds Awake, Start, Update
-    /// and the rest on the script's own class by name.
+    /// Base of the game's scripts; the scene finds their messages (Awake, Start, ...) by name.
     /// </summary>
     public class MonoBehaviour : Behaviour
     {

@@ -17,21 +17,12 @@ namespace UnityEngine
             Console.Out.WriteLine(Text(message));
         }
 
-        public static void LogWarning(object message)
-        {
-            Console.Out.WriteLine("Warning: " + Text(message));
-        }
-
         public static void LogError(object message)
         {
             Console.Out.WriteLine("Error: " + Text(message));
         }
 
         public static void DrawLine(Vector3 start, Vector3 end, Color color)
-        {
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration)
         {
         }
 

@@ -1,44 +1,16 @@
-// Stand-in for Unity's UnityEngine.EventSystems (handlers, PointerEventData, EventSystem): a plain replacement so the game's scripts run on this machine; not Unity.
+// Stand-in for Unity's UnityEngine.EventSystems (IPointerClickHandler, PointerEventData, EventSystem): a plain replacement so the game's scripts run on this machine; not Unity.
 
 namespace UnityEngine.EventSystems
 {
-    /// <summary>Base of the pointer handler interfaces.</summary>
-    public interface IEventSystemHandler
-    {
-    }
-
     /// <summary>Receives a click sent by StandIn.Click.</summary>
-    public interface IPointerClickHandler : IEventSystemHandler
+    public interface IPointerClickHandler
     {
         void OnPointerClick(PointerEventData eventData);
     }
 
-    /// <summary>Receives a pointer press.</summary>
-    public interface IPointerDownHandler : IEventSystemHandler
-    {
-        void OnPointerDown(PointerEventData eventData);
-    }
-
-    /// <summary>Receives a pointer release.</summary>
-    public interface IPointerUpHandler : IEventSystemHandler
-    {
-        void OnPointerUp(PointerEventData eventData);
-    }
-
-    /// <summary>
-    /// What a pointer event carries.
-    /// </summary>
+    /// <summary>A pointer event; the game reads nothing from it.</summary>
     public class PointerEventData
     {
-        public PointerEventData(EventSystem eventSystem)
-        {
-            this.eventSystem = eventSystem;
-        }
-
-        public EventSystem eventSystem { get; }
-        public Vector2 position { get; set; }
-        public int clickCount { get; set; }
-        public GameObject pointerPress { get; set; }
     }
 
     /// <summary>

@@ -14,7 +14,6 @@ namespace UnityEngine
         internal bool m_IsAsset;
         internal bool m_PendingDestroy;
         private int m_Layer;
-        private string m_Tag = "Untagged";
 
         public GameObject() : this("New Game Object")
         {
@@ -52,21 +51,10 @@ namespace UnityEngine
             get { return (Transform)m_Components[0]; }
         }
 
-        public GameObject gameObject
-        {
-            get { return this; }
-        }
-
         public int layer
         {
             get { return m_Layer; }
             set { m_Layer = value; }
-        }
-
-        public string tag
-        {
-            get { return m_Tag; }
-            set { m_Tag = value ?? "Untagged"; }
         }
 
         public bool activeSelf
@@ -147,19 +135,6 @@ namespace UnityEngine
             return null;
         }
 
-        public T[] GetComponents<T>()
-        {
-            List<T> list = new List<T>();
-            foreach (Component c in m_Components)
-            {
-                if (c is T found && !c.m_Destroyed)
-                {
-                    list.Add(found);
-                }
-            }
-            return list.ToArray();
-        }
-
         /// <summary>The first T on this object or a descendant, depth first; active objects only.</summary>
         public T GetComponentInChildren<T>()
         {
@@ -200,7 +175,7 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Adds a component (and those it requires). On an active scene object Awake runs at once,
+        /// Adds a component (and the one it requires). On an active scene object Awake runs at once,
         /// then OnEnable.
         /// </summary>
         public Component AddComponent(Type componentType)
@@ -218,19 +193,11 @@ namespace UnityEngine
             {
                 return MakeRectTransform();
             }
-            if (componentType.IsDefined(typeof(DisallowMultipleComponent), true) && GetComponent(componentType) != null)
-            {
-                Debug.LogError("Can't add component '" + componentType.Name + "' because it is already added to " + name);
-                return null;
-            }
             foreach (RequireComponent require in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type needed in require.Types)
+                if (GetComponent(require.Type) == null)
                 {
-                    if (needed != null && GetComponent(needed) == null)
-                    {
-                        AddComponent(needed);
-                    }
+                    AddComponent(require.Type);
                 }
             }
             Component component = CreateComponent(componentType);
@@ -267,11 +234,5 @@ namespace UnityEngine
         }
 
         #endregion
-
-        /// <summary>Finds an active object in the scene by name, or by a path with '/'.</summary>
-        public static GameObject Find(string name)
-        {
-            return Scene.FindActive(name);
-        }
     }
 }

@@ -8,32 +8,14 @@ namespace UnityEngine
     /// </summary>
     public class Object
     {
-        private static int m_NextInstanceId = 1;
-
-        [NonSerialized] private readonly int m_InstanceId;
         [NonSerialized] private string m_Name = "";
         [NonSerialized] internal bool m_Destroyed;
-
-        public Object()
-        {
-            m_InstanceId = m_NextInstanceId++;
-        }
 
         /// <summary>The object's name; a component shares its GameObject's name.</summary>
         public virtual string name
         {
             get { return m_Name; }
             set { m_Name = value ?? ""; }
-        }
-
-        public int GetInstanceID()
-        {
-            return m_InstanceId;
-        }
-
-        public override string ToString()
-        {
-            return name + " (" + GetType().FullName + ")";
         }
 
         public override bool Equals(object other)
@@ -48,7 +30,7 @@ namespace UnityEngine
 
         public override int GetHashCode()
         {
-            return m_InstanceId;
+            return base.GetHashCode();
         }
 
         public static bool operator ==(Object a, Object b)
@@ -67,23 +49,12 @@ namespace UnityEngine
             return !(a == b);
         }
 
-        public static implicit operator bool(Object exists)
-        {
-            return exists != null;
-        }
-
         #region Static
 
-        /// <summary>Copies a GameObject (with its hierarchy), a component (its whole GameObject) or an asset.</summary>
+        /// <summary>Copies a GameObject with its hierarchy.</summary>
         public static Object Instantiate(Object original)
         {
             return Cloner.Instantiate(original, null, false);
-        }
-
-        /// <summary>Copies the object under the given parent, keeping its local values.</summary>
-        public static Object Instantiate(Object original, Transform parent)
-        {
-            return Cloner.Instantiate(original, parent, true);
         }
 
         public static T Instantiate<T>(T original) where T : Object
@@ -91,6 +62,7 @@ namespace UnityEngine
             return (T)Cloner.Instantiate(original, null, false);
         }
 
+        /// <summary>Copies the object under the given parent, keeping its local values.</summary>
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
             return (T)Cloner.Instantiate(original, parent, true);
@@ -100,11 +72,6 @@ namespace UnityEngine
         public static void Destroy(Object obj)
         {
             Scene.QueueDestroy(obj);
-        }
-
-        /// <summary>There is only one scene; nothing to do.</summary>
-        public static void DontDestroyOnLoad(Object target)
-        {
         }
 
         #endregion

@@ -1,25 +1,15 @@
 // Stand-in for Unity's prefab asset reading (internal): a plain replacement so the game's scripts run on this machine; not Unity.
 //
 // Prefab file format (.prefab, UTF-8 text):
-//   - One GameObject a line; two spaces of indentation per level make it a child of the line above
-//     with one level less. The first line is the root (level 0); there is exactly one root.
-//   - A leading '-' before the name marks the object inactive.
-//   - After the name, ':' starts a comma-separated list of components, in order. Each is a type's
-//     simple name (e.g. Text, BuildProxy, ActorChatPop) or full name (e.g. Actor.ActorChatPop),
-//     looked up among the loaded assemblies' Component types. An unknown type is an error.
-//   - "RectTransform" makes the object's transform a RectTransform; "Transform" names the existing
-//     transform; "GameObject" names the object itself (for layer= and tag=).
-//   - A component may carry values in parentheses, comma-separated name=value pairs setting public
-//     fields or properties: string (quote with "..." to keep commas or parentheses), int, float,
-//     bool, enum name, Vector2/Vector3/Vector2Int as space-separated numbers, Color as #RRGGBB or
-//     #RRGGBBAA; for a Sprite, Texture, AudioClip, TextAsset or GameObject the value is a Resources
-//     path loaded as that asset.
-//   - Blank lines and lines starting with '#' (after indentation) are ignored.
+//   - One GameObject a line; two spaces of indentation a level make it a child of the line above
+//     with one level less. The first line is the only root. A leading '-' marks the object inactive.
+//   - After the name, ':' starts a comma-separated list of components: simple names of Component
+//     types in the loaded assemblies ("RectTransform" makes the transform a RectTransform).
+//   - A component may carry comma-separated name=value pairs in parentheses, setting public
+//     properties: a string, a Vector2 as two space-separated numbers, a Color as #RRGGBB[AA].
 // Example:
-//   Build_Proxy: BuildProxy
-//     TextureContainer: SpriteRenderer(sprite=Textures/Blank, color=#FFFFFF80, sortingOrder=2)
-//     -DisableRender
-//     Label: RectTransform(sizeDelta=300 80), Text(text="Loading, please wait", fontSize=20)
+//   Panel: RectTransform(sizeDelta=300 80), RawImage(color=#00000080)
+//     -Label: RectTransform, Text(text=Loading)
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -46,7 +36,7 @@ namespace UnityEngine
             {
                 string line = lines[i].TrimEnd();
                 string content = line.TrimStart(' ');
-                if (content.Length == 0 || content.StartsWith("#"))
+                if (content.Length == 0)
                 {
                     continue;
                 }
@@ -95,7 +85,7 @@ namespace UnityEngine
             {
                 return go;
             }
-            foreach (string entry in Split(content.Substring(colon + 1), ','))
+            foreach (string entry in Split(content.Substring(colon + 1)))
             {
                 string text = entry.Trim();
                 if (text.Length == 0)
@@ -104,7 +94,12 @@ namespace UnityEngine
                 }
                 int open = text.IndexOf('(');
                 string typeName = (open < 0 ? text : text.Substring(0, open)).Trim();
-                object target = AddNamed(go, typeName, where);
+                Type type = FindComponentType(typeName);
+                if (type == null)
+                {
+                    throw new UnityException(where + "unknown component type '" + typeName + "' (no Component type of that name in the loaded assemblies)");
+                }
+                Component component = go.AddComponent(type);
                 if (open < 0)
                 {
                     continue;
@@ -113,62 +108,24 @@ namespace UnityEngine
                 {
                     throw new UnityException(where + "missing ')' after the values of " + typeName);
                 }
-                foreach (string pair in Split(text.Substring(open + 1, text.Length - open - 2), ','))
+                foreach (string pair in Split(text.Substring(open + 1, text.Length - open - 2)))
                 {
                     if (pair.Trim().Length > 0)
                     {
-                        SetValue(target, pair, where);
+                        SetValue(component, pair, where);
                     }
                 }
             }
             return go;
         }
 
-        private static object AddNamed(GameObject go, string typeName, string where)
-        {
-            if (typeName == "GameObject")
-            {
-                return go;
-            }
-            if (typeName == "Transform")
-            {
-                return go.transform;
-            }
-            Type type = FindComponentType(typeName);
-            if (type == null)
-            {
-                throw new UnityException(where + "unknown component type '" + typeName + "' (no Component type of that name in the loaded assemblies)");
-            }
-            Component component = go.AddComponent(type);
-            if (component == null)
-            {
-                throw new UnityException(where + "cannot add component " + typeName);
-            }
-            return component;
-        }
-
-        /// <summary>Finds a Component type by full or simple name in the loaded assemblies.</summary>
-        internal static Type FindComponentType(string typeName)
+        /// <summary>Finds a Component type by simple name in the loaded assemblies.</summary>
+        private static Type FindComponentType(string typeName)
         {
             if (m_Types.TryGetValue(typeName, out Type cached))
             {
                 return cached;
             }
-            Type found = Search(typeName);
-            if (found == null)
-            {
-                LoadReferencedAssemblies();
-                found = Search(typeName);
-            }
-            if (found != null)
-            {
-                m_Types[typeName] = found;
-            }
-            return found;
-        }
-
-        private static Type Search(string typeName)
-        {
             List<Type> matches = new List<Type>();
             foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
             {
@@ -181,51 +138,22 @@ namespace UnityEngine
                 {
                     types = e.Types.Where(t => t != null).ToArray();
                 }
-                foreach (Type t in types)
-                {
-                    if (!typeof(Component).IsAssignableFrom(t) || t.IsAbstract)
-                    {
-                        continue;
-                    }
-                    if (t.FullName == typeName)
-                    {
-                        return t;
-                    }
-                    if (t.Name == typeName)
-                    {
-                        matches.Add(t);
-                    }
-                }
+                matches.AddRange(types.Where(t => t.Name == typeName && typeof(Component).IsAssignableFrom(t) && !t.IsAbstract));
             }
             if (matches.Count > 1)
             {
-                throw new UnityException("component type name '" + typeName + "' is ambiguous (" + string.Join(", ", matches.Select(t => t.FullName)) + "); use the full name");
+                throw new UnityException("component type name '" + typeName + "' is ambiguous (" + string.Join(", ", matches.Select(t => t.FullName)) + ")");
             }
-            return matches.Count == 1 ? matches[0] : null;
+            Type found = matches.FirstOrDefault();
+            if (found != null)
+            {
+                m_Types[typeName] = found;
+            }
+            return found;
         }
 
-        private static void LoadReferencedAssemblies()
-        {
-            Assembly entry = Assembly.GetEntryAssembly();
-            if (entry == null)
-            {
-                return;
-            }
-            foreach (AssemblyName name in entry.GetReferencedAssemblies())
-            {
-                try
-                {
-                    Assembly.Load(name);
-                }
-                catch (Exception)
-                {
-                    // An assembly that cannot load holds no component we could use.
-                }
-            }
-        }
-
-        /// <summary>Sets one "name=value" on a field or property of the target.</summary>
-        private static void SetValue(object target, string pair, string where)
+        /// <summary>Sets one "name=value" on a public property of the component.</summary>
+        private static void SetValue(Component target, string pair, string where)
         {
             int eq = pair.IndexOf('=');
             if (eq < 0)
@@ -236,109 +164,61 @@ namespace UnityEngine
             string raw = pair.Substring(eq + 1).Trim();
             Type type = target.GetType();
             PropertyInfo property = type.GetProperty(member, BindingFlags.Instance | BindingFlags.Public);
-            FieldInfo field = property == null ? type.GetField(member, BindingFlags.Instance | BindingFlags.Public) : null;
-            if ((property == null || property.GetSetMethod() == null) && field == null)
+            if (property == null || property.GetSetMethod() == null)
             {
-                throw new UnityException(where + type.Name + " has no settable public field or property '" + member + "'");
+                throw new UnityException(where + type.Name + " has no settable public property '" + member + "'");
             }
-            Type valueType = property != null ? property.PropertyType : field.FieldType;
-            object value;
             try
             {
-                value = Parse(raw, valueType);
+                property.SetValue(target, Parse(raw, property.PropertyType));
             }
             catch (FormatException e)
             {
                 throw new UnityException(where + "bad value '" + raw + "' for " + type.Name + "." + member + ": " + e.Message);
             }
-            if (property != null)
-            {
-                property.SetValue(target, value);
-            }
-            else
-            {
-                field.SetValue(target, value);
-            }
         }
 
         private static object Parse(string raw, Type type)
         {
-            if (raw.Length >= 2 && raw.StartsWith("\"") && raw.EndsWith("\""))
-            {
-                raw = raw.Substring(1, raw.Length - 2);
-            }
             CultureInfo c = CultureInfo.InvariantCulture;
             if (type == typeof(string))
             {
                 return raw;
             }
-            if (type.IsEnum)
-            {
-                return Enum.Parse(type, raw, true);
-            }
-            if (type == typeof(bool))
-            {
-                return bool.Parse(raw);
-            }
-            if (type.IsPrimitive || type == typeof(decimal))
-            {
-                return Convert.ChangeType(raw, type, c);
-            }
             if (type == typeof(Color))
             {
-                if (!ColorUtility.TryParseHtmlString(raw, out Color color))
+                string hex = raw.Length == 7 ? raw + "FF" : raw;
+                if (hex.Length != 9 || hex[0] != '#' || !uint.TryParse(hex.Substring(1), NumberStyles.HexNumber, c, out uint v))
                 {
                     throw new FormatException("a colour is #RRGGBB or #RRGGBBAA");
                 }
-                return color;
-            }
-            if (typeof(Object).IsAssignableFrom(type))
-            {
-                Object asset = Resources.Load(raw, type);
-                if (asset == null)
-                {
-                    throw new FormatException("no " + type.Name + " at Resources/" + raw);
-                }
-                return asset;
+                return new Color((v >> 24) / 255f, ((v >> 16) & 0xFF) / 255f, ((v >> 8) & 0xFF) / 255f, (v & 0xFF) / 255f);
             }
             float[] n = raw.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(s => float.Parse(s, c)).ToArray();
             if (type == typeof(Vector2) && n.Length == 2)
             {
                 return new Vector2(n[0], n[1]);
             }
-            if (type == typeof(Vector3) && (n.Length == 2 || n.Length == 3))
-            {
-                return new Vector3(n[0], n[1], n.Length == 3 ? n[2] : 0f);
-            }
-            if (type == typeof(Vector2Int) && n.Length == 2)
-            {
-                return new Vector2Int((int)n[0], (int)n[1]);
-            }
             throw new FormatException("values of type " + type.Name + " cannot be written in a prefab");
         }
 
-        /// <summary>Splits on a separator outside parentheses and quotes.</summary>
-        private static List<string> Split(string text, char separator)
+        /// <summary>Splits on commas outside parentheses.</summary>
+        private static List<string> Split(string text)
         {
             List<string> parts = new List<string>();
             StringBuilder current = new StringBuilder();
             int depth = 0;
-            bool quoted = false;
             foreach (char ch in text)
             {
-                if (ch == '"')
-                {
-                    quoted = !quoted;
-                }
-                else if (!quoted && ch == '(')
+                if (ch == '(')
                 {
                     depth++;
                 }
-                else if (!quoted && ch == ')')
+                else if (ch == ')')
                 {
                     depth--;
                 }
-                if (ch == separator && depth == 0 && !quoted)
+                if (ch == ',' && depth == 0)
                 {
                     parts.Add(current.ToString());
                     current.Clear();

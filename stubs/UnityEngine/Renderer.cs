@@ -9,8 +9,6 @@ namespace UnityEngine
     public class Renderer : Component
     {
         private int m_SortingOrder;
-        private string m_SortingLayerName = "Default";
-        private bool m_Enabled = true;
 
         public int sortingOrder
         {
@@ -18,17 +16,7 @@ namespace UnityEngine
             set { m_SortingOrder = value; }
         }
 
-        public string sortingLayerName
-        {
-            get { return m_SortingLayerName; }
-            set { m_SortingLayerName = value; }
-        }
-
-        public bool enabled
-        {
-            get { return m_Enabled; }
-            set { m_Enabled = value; }
-        }
+        public string sortingLayerName { get; set; }
     }
 
     /// <summary>
@@ -39,7 +27,6 @@ namespace UnityEngine
         private Color m_Color = Color.white;
         private Sprite m_Sprite;
         private SpriteMaskInteraction m_MaskInteraction = SpriteMaskInteraction.None;
-        private bool m_FlipX;
 
         public Color color
         {
@@ -59,11 +46,7 @@ namespace UnityEngine
             set { m_MaskInteraction = value; }
         }
 
-        public bool flipX
-        {
-            get { return m_FlipX; }
-            set { m_FlipX = value; }
-        }
+        public bool flipX { get; set; }
     }
 
     /// <summary>
@@ -72,12 +55,6 @@ namespace UnityEngine
     public sealed class LineRenderer : Renderer
     {
         private Vector3[] m_Positions = new Vector3[0];
-        private float m_StartWidth = 1f;
-        private float m_EndWidth = 1f;
-        private Color m_StartColor = Color.white;
-        private Color m_EndColor = Color.white;
-        private bool m_Loop;
-        private bool m_UseWorldSpace = true;
 
         /// <summary>The number of points; growing adds zero points, shrinking drops the last ones.</summary>
         public int positionCount
@@ -91,16 +68,9 @@ namespace UnityEngine
             m_Positions[index] = position;
         }
 
-        public Vector3 GetPosition(int index)
-        {
-            return m_Positions[index];
-        }
-
-        public float startWidth { get { return m_StartWidth; } set { m_StartWidth = value; } }
-        public float endWidth { get { return m_EndWidth; } set { m_EndWidth = value; } }
-        public Color startColor { get { return m_StartColor; } set { m_StartColor = value; } }
-        public Color endColor { get { return m_EndColor; } set { m_EndColor = value; } }
-        public bool loop { get { return m_Loop; } set { m_Loop = value; } }
-        public bool useWorldSpace { get { return m_UseWorldSpace; } set { m_UseWorldSpace = value; } }
+        public float startWidth { get; set; }
+        public float endWidth { get; set; }
+        public bool loop { get; set; }
+        public bool useWorldSpace { get; set; }
     }
 }

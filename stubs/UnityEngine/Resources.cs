@@ -9,9 +9,9 @@ namespace UnityEngine
 {
     /// <summary>
     /// Loads assets from the "Resources" folder beside the program. A path has no extension; the
-    /// file found decides the asset: .prefab → GameObject, .json/.txt → TextAsset, .asset (JSON of
-    /// public fields and properties) → ScriptableObject, .png → Sprite or Texture2D, .wav → AudioClip.
-    /// Assets are cached per path and type; a missing file gives null.
+    /// type decides the file: GameObject → .prefab, TextAsset → .json (else .txt), ScriptableObject → .asset
+    /// (JSON of its public fields and properties), Sprite → .png, AudioClip → .wav.
+    /// Assets are cached per file; a missing file gives null.
     /// </summary>
     public static class Resources
     {
@@ -19,135 +19,68 @@ namespace UnityEngine
 
         public static T Load<T>(string path) where T : Object
         {
-            return Load(path, typeof(T)) as T;
-        }
-
-        public static Object Load(string path, Type systemTypeInstance)
-        {
-            if (path == null)
+            string extension = Extension(typeof(T));
+            string file = Path.Combine(AppContext.BaseDirectory, "Resources", path) + extension;
+            if (extension == ".json" && !File.Exists(file))
+            {
+                file = Path.ChangeExtension(file, ".txt");
+            }
+            if (extension == null || !File.Exists(file))
             {
                 return null;
             }
-            Type type = systemTypeInstance ?? typeof(Object);
-            string file = FindFile(path, type);
-            if (file == null)
+            if (!m_Cache.TryGetValue(file, out Object asset) || asset == null)
             {
-                return null;
+                asset = LoadFile(file, typeof(T));
+                asset.name = Path.GetFileNameWithoutExtension(file);
+                m_Cache[file] = asset;
             }
-            bool texture = typeof(Texture).IsAssignableFrom(type);
-            string key = file + (texture ? "|texture" : "");
-            if (!m_Cache.TryGetValue(key, out Object asset) || asset == null)
-            {
-                asset = LoadFile(file, type, texture);
-                if (asset == null)
-                {
-                    return null;
-                }
-                m_Cache[key] = asset;
-            }
-            if (asset is GameObject prefab && typeof(Component).IsAssignableFrom(type))
-            {
-                return prefab.GetComponent(type);
-            }
-            return type.IsInstanceOfType(asset) ? asset : null;
+            return asset as T;
         }
 
-        /// <summary>The folder assets are read from.</summary>
-        internal static string Root
+        private static string Extension(Type type)
         {
-            get { return Path.Combine(AppContext.BaseDirectory, "Resources"); }
-        }
-
-        /// <summary>Reads a file as the asset its extension makes.</summary>
-        private static Object LoadFile(string file, Type type, bool texture)
-        {
-            string name = Path.GetFileNameWithoutExtension(file);
-            Object asset;
-            switch (Path.GetExtension(file).ToLowerInvariant())
+            if (type == typeof(GameObject))
             {
-                case ".prefab":
-                    asset = PrefabLoader.Load(file);
-                    break;
-                case ".json":
-                case ".txt":
-                    asset = new TextAsset(File.ReadAllText(file));
-                    break;
-                case ".asset":
-                    asset = LoadScriptableObject(file, type);
-                    break;
-                case ".png":
-                    asset = texture ? (Object)new Texture2D() : new Sprite();
-                    break;
-                case ".wav":
-                    asset = new AudioClip();
-                    break;
-                default:
-                    return null;
+                return ".prefab";
             }
-            if (asset != null)
+            if (type == typeof(TextAsset))
             {
-                asset.name = name;
-            }
-            return asset;
-        }
-
-        /// <summary>The file for a path: the path itself if it names a file, else path plus an extension the type allows.</summary>
-        private static string FindFile(string path, Type type)
-        {
-            string basePath = Path.Combine(Root, path.Replace('\\', '/'));
-            if (Path.HasExtension(basePath) && File.Exists(basePath))
-            {
-                return basePath;
-            }
-            foreach (string extension in Extensions(type))
-            {
-                if (File.Exists(basePath + extension))
-                {
-                    return basePath + extension;
-                }
-            }
-            return null;
-        }
-
-        private static string[] Extensions(Type type)
-        {
-            if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
-            {
-                return new[] { ".prefab" };
-            }
-            if (typeof(TextAsset).IsAssignableFrom(type))
-            {
-                return new[] { ".json", ".txt" };
+                return ".json";
             }
             if (typeof(ScriptableObject).IsAssignableFrom(type))
             {
-                return new[] { ".asset" };
+                return ".asset";
             }
-            if (type == typeof(Sprite) || typeof(Texture).IsAssignableFrom(type))
+            if (type == typeof(Sprite))
             {
-                return new[] { ".png" };
+                return ".png";
             }
-            if (type == typeof(AudioClip))
+            return type == typeof(AudioClip) ? ".wav" : null;
+        }
+
+        private static Object LoadFile(string file, Type type)
+        {
+            switch (Path.GetExtension(file))
             {
-                return new[] { ".wav" };
+                case ".prefab":
+                    return PrefabLoader.Load(file);
+                case ".json":
+                case ".txt":
+                    return new TextAsset(File.ReadAllText(file));
+                case ".asset":
+                    return LoadScriptableObject(file, type);
+                case ".png":
+                    return new Sprite();
+                default:
+                    return new AudioClip();
             }
-            return new[] { ".prefab", ".json", ".txt", ".png", ".wav" };
         }
 
         private static Object LoadScriptableObject(string file, Type type)
         {
-            if (!typeof(ScriptableObject).IsAssignableFrom(type) || type.IsAbstract)
-            {
-                return null;
-            }
-            JsonSerializerOptions options = new JsonSerializerOptions
-            {
-                IncludeFields = true,
-                ReadCommentHandling = JsonCommentHandling.Skip,
-                AllowTrailingCommas = true,
-            };
-            options.Converters.Add(new JsonStringEnumConverter());
-            options.Converters.Add(new AssetReferenceConverter());
+            JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
+            options.Converters.Add(new SpriteConverter());
             try
             {
                 return (Object)JsonSerializer.Deserialize(File.ReadAllText(file), type, options);
@@ -158,32 +91,17 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Reads a Resources path string as a reference to a sprite, texture, clip, text or prefab.</summary>
-        private sealed class AssetReferenceConverter : JsonConverterFactory
+        /// <summary>Reads a Resources path string as a sprite.</summary>
+        private sealed class SpriteConverter : JsonConverter<Sprite>
         {
-            public override bool CanConvert(Type typeToConvert)
+            public override Sprite Read(ref Utf8JsonReader reader, Type typeToConvert, JsonSerializerOptions options)
             {
-                return typeToConvert == typeof(Sprite) || typeToConvert == typeof(Texture) || typeToConvert == typeof(Texture2D)
-                    || typeToConvert == typeof(AudioClip) || typeToConvert == typeof(TextAsset) || typeToConvert == typeof(GameObject);
+                return Load<Sprite>(reader.GetString());
             }
 
-            public override JsonConverter CreateConverter(Type typeToConvert, JsonSerializerOptions options)
+            public override void Write(Utf8JsonWriter writer, Sprite value, JsonSerializerOptions options)
             {
-                return (JsonConverter)Activator.CreateInstance(typeof(PathConverter<>).MakeGenericType(typeToConvert));
-            }
-        }
-
-        private sealed class PathConverter<T> : JsonConverter<T> where T : Object
-        {
-            public override T Read(ref Utf8JsonReader reader, Type typeToConvert, JsonSerializerOptions options)
-            {
-                string path = reader.GetString();
-                return string.IsNullOrEmpty(path) ? null : Load<T>(path);
-            }
-
-            public override void Write(Utf8JsonWriter writer, T value, JsonSerializerOptions options)
-            {
-                writer.WriteStringValue(value == null ? null : value.name);
+                writer.WriteStringValue(value.name);
             }
         }
     }

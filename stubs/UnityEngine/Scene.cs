@@ -7,8 +7,8 @@ namespace UnityEngine
 {
     /// <summary>
     /// The one scene: its root objects, pending destroys, and the script messages (Awake, OnEnable,
-    /// Start, FixedUpdate, Update, LateUpdate, OnDisable, OnDestroy, OnApplicationQuit), which are
-    /// found by name on the script's class or a base class, public or private, without parameters.
+    /// Start, FixedUpdate, Update, LateUpdate, OnDisable, OnDestroy, OnApplicationQuit), found by name on the
+    /// script's class or a base class, public or private, without parameters.
     /// </summary>
     internal static class Scene
     {
@@ -35,11 +35,8 @@ namespace UnityEngine
         internal static void CreateMainCamera()
         {
             GameObject go = new GameObject("Main Camera");
-            go.tag = "MainCamera";
             go.transform.position = new Vector3(0f, 0f, -10f);
-            Camera camera = go.AddComponent<Camera>();
-            camera.orthographic = true;
-            camera.orthographicSize = 5f;
+            go.AddComponent<Camera>();
         }
 
         /// <summary>Puts a new object among the scene's roots.</summary>
@@ -67,31 +64,6 @@ namespace UnityEngine
             {
                 Collect(child, list);
             }
-        }
-
-        /// <summary>GameObject.Find: an active object by name, or by a path "a/b" from any active object.</summary>
-        internal static GameObject FindActive(string name)
-        {
-            if (name == null)
-            {
-                return null;
-            }
-            EnsureStarted();
-            bool fromRoot = name.StartsWith("/");
-            string[] segments = name.Trim('/').Split('/');
-            foreach (GameObject go in AllObjects())
-            {
-                if (go.name != segments[0] || !go.activeInHierarchy || (fromRoot && go.transform.m_Parent != null))
-                {
-                    continue;
-                }
-                Transform found = segments.Length == 1 ? go.transform : go.transform.Find(string.Join("/", segments, 1, segments.Length - 1));
-                if (found != null && found.gameObject.activeInHierarchy)
-                {
-                    return found.gameObject;
-                }
-            }
-            return null;
         }
 
         #endregion

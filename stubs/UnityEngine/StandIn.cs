@@ -13,9 +13,6 @@ namespace UnityEngine
     /// </summary>
     public static class StandIn
     {
-        /// <summary>Set by Application.Quit; the host ends after the current frame.</summary>
-        public static bool QuitRequested { get; internal set; }
-
         /// <summary>Where Application.persistentDataPath points.</summary>
         public static string PersistentDataPath
         {
@@ -23,9 +20,8 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Runs one frame: times advance (timeScale applies to deltaTime), new scripts get Start, then
-        /// FixedUpdate, Update and LateUpdate run in hierarchy order, then destroys happen and the
-        /// per-frame input flags clear.
+        /// Runs one frame: time advances, new scripts get Start, FixedUpdate and Update run in
+        /// hierarchy order, then destroys happen and the per-frame input flags clear.
         /// </summary>
         public static void Tick(float deltaTime)
         {
@@ -58,22 +54,15 @@ namespace UnityEngine
                 return;
             }
             Scene.m_PointerOverUI = true;
-            Vector3 mouse = Input.mousePosition;
             foreach (Component c in go.m_Components.ToArray())
             {
                 if (!(c is IPointerClickHandler handler) || c.m_Destroyed || (c is Behaviour b && !b.enabled))
                 {
                     continue;
                 }
-                PointerEventData data = new PointerEventData(EventSystem.current)
-                {
-                    position = new Vector2(mouse.x, mouse.y),
-                    clickCount = 1,
-                    pointerPress = go,
-                };
                 try
                 {
-                    handler.OnPointerClick(data);
+                    handler.OnPointerClick(new PointerEventData());
                 }
                 catch (Exception e)
                 {
@@ -83,8 +72,8 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Destroys everything at once (OnDisable, OnDestroy), resets time, input, screen, random
-        /// seed and pointer, then creates a fresh "Main Camera".
+        /// Destroys everything at once (OnDisable, OnDestroy), resets time, input, random seed and
+        /// pointer, then creates a fresh "Main Camera".
         /// </summary>
         public static void Reset()
         {
@@ -92,9 +81,6 @@ namespace UnityEngine
             Time.Reset();
             Input.Reset();
             Random.Reseed();
-            Screen.width = 1280;
-            Screen.height = 720;
-            QuitRequested = false;
             Scene.CreateMainCamera();
         }
 
@@ -102,12 +88,6 @@ namespace UnityEngine
         public static void Quit()
         {
             Scene.SendQuit();
-        }
-
-        public static void SetScreenSize(int width, int height)
-        {
-            Screen.width = width;
-            Screen.height = height;
         }
 
         /// <summary>
@@ -231,9 +211,10 @@ namespace UnityEngine
                     {
                         values.Add("sprite=" + sprite.sprite.name);
                     }
-                    if (sprite.color != Color.white)
+                    string rgba = ColorUtility.ToHtmlStringRGB(sprite.color) + ColorUtility.ToByte(sprite.color.a).ToString("X2");
+                    if (rgba != "FFFFFFFF")
                     {
-                        values.Add("color=#" + ColorUtility.ToHtmlStringRGBA(sprite.color));
+                        values.Add("color=#" + rgba);
                     }
                     break;
                 case Animator animator:

@@ -4,20 +4,15 @@ using UnityEngine.UI;
 namespace TMPro
 {
     /// <summary>Base of the TextMeshPro texts.</summary>
-    public class TMP_Text : MaskableGraphic
+    public class TMP_Text : Graphic
     {
         private string m_Text = "";
 
-        public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
+        public string text { get { return m_Text; } set { m_Text = value ?? ""; } }
     }
 
     /// <summary>A text in the world.</summary>
     public class TextMeshPro : TMP_Text
-    {
-    }
-
-    /// <summary>A text in the UI.</summary>
-    public class TextMeshProUGUI : TMP_Text
     {
     }
 }

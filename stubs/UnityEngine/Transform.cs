@@ -97,20 +97,6 @@ namespace UnityEngine
         public Transform parent
         {
             get { return m_Parent; }
-            set { SetParent(value, true); }
-        }
-
-        public Transform root
-        {
-            get
-            {
-                Transform t = this;
-                while (t.m_Parent != null)
-                {
-                    t = t.m_Parent;
-                }
-                return t;
-            }
         }
 
         public int childCount
@@ -215,36 +201,11 @@ namespace UnityEngine
 
         public void SetAsLastSibling()
         {
-            List<Transform> siblings = Siblings();
+            List<Transform> siblings = m_Parent != null ? m_Parent.m_Children : (gameObject.IsInScene ? Scene.m_Roots : null);
             if (siblings != null && siblings.Remove(this))
             {
                 siblings.Add(this);
             }
-        }
-
-        public void SetAsFirstSibling()
-        {
-            List<Transform> siblings = Siblings();
-            if (siblings != null && siblings.Remove(this))
-            {
-                siblings.Insert(0, this);
-            }
-        }
-
-        public int GetSiblingIndex()
-        {
-            List<Transform> siblings = Siblings();
-            return siblings == null ? 0 : siblings.IndexOf(this);
-        }
-
-        /// <summary>The parent's children, or the scene's roots for a root in the scene.</summary>
-        private List<Transform> Siblings()
-        {
-            if (m_Parent != null)
-            {
-                return m_Parent.m_Children;
-            }
-            return gameObject.IsInScene ? Scene.m_Roots : null;
         }
 
         /// <summary>Takes the transform out of its parent's children (or the scene's roots).</summary>
@@ -326,7 +287,7 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// The transform of a UI object: a size and an anchored position (the local x and y).
+    /// The transform of a UI object, with a size.
     /// </summary>
     public sealed class RectTransform : Transform
     {
@@ -336,12 +297,6 @@ namespace UnityEngine
         {
             get { return m_SizeDelta; }
             set { m_SizeDelta = value; }
-        }
-
-        public Vector2 anchoredPosition
-        {
-            get { return new Vector2(localPosition.x, localPosition.y); }
-            set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
         }
     }
 

@@ -44,14 +44,8 @@ namespace UnityEngine
         }
 
         public static Vector2Int operator +(Vector2Int a, Vector2Int b) { return new Vector2Int(a.m_X + b.m_X, a.m_Y + b.m_Y); }
-        public static Vector2Int operator -(Vector2Int a, Vector2Int b) { return new Vector2Int(a.m_X - b.m_X, a.m_Y - b.m_Y); }
         public static bool operator ==(Vector2Int a, Vector2Int b) { return a.m_X == b.m_X && a.m_Y == b.m_Y; }
         public static bool operator !=(Vector2Int a, Vector2Int b) { return !(a == b); }
-
-        public static implicit operator Vector2(Vector2Int v)
-        {
-            return new Vector2(v.m_X, v.m_Y);
-        }
 
         public bool Equals(Vector2Int other)
         {
@@ -67,17 +61,12 @@ namespace UnityEngine
         {
             return HashCode.Combine(m_X, m_Y);
         }
-
-        public override string ToString()
-        {
-            return "(" + m_X + ", " + m_Y + ")";
-        }
     }
 
     /// <summary>
     /// An integer rectangle; xMax and yMax are exclusive.
     /// </summary>
-    public struct RectInt : IEquatable<RectInt>
+    public struct RectInt
     {
         private int m_X;
         private int m_Y;
@@ -102,42 +91,10 @@ namespace UnityEngine
         public int yMin { get { return Math.Min(m_Y, m_Y + m_Height); } }
         public int yMax { get { return Math.Max(m_Y, m_Y + m_Height); } }
 
-        public Vector2Int position
-        {
-            get { return new Vector2Int(m_X, m_Y); }
-            set { m_X = value.x; m_Y = value.y; }
-        }
-
-        public Vector2Int size
-        {
-            get { return new Vector2Int(m_Width, m_Height); }
-            set { m_Width = value.x; m_Height = value.y; }
-        }
-
         /// <summary>True when the cell is inside: min inclusive, max exclusive.</summary>
         public bool Contains(Vector2Int position)
         {
             return position.x >= xMin && position.y >= yMin && position.x < xMax && position.y < yMax;
-        }
-
-        public bool Equals(RectInt other)
-        {
-            return m_X == other.m_X && m_Y == other.m_Y && m_Width == other.m_Width && m_Height == other.m_Height;
-        }
-
-        public override bool Equals(object other)
-        {
-            return other is RectInt r && Equals(r);
-        }
-
-        public override int GetHashCode()
-        {
-            return HashCode.Combine(m_X, m_Y, m_Width, m_Height);
-        }
-
-        public override string ToString()
-        {
-            return "(x:" + m_X + ", y:" + m_Y + ", width:" + m_Width + ", height:" + m_Height + ")";
         }
     }
 }
