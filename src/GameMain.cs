@@ -34,6 +34,9 @@ public class GameMain : MonoBehaviour, IProgressHandler
             () => Actor.IdeaParserConfigLO.Dictionary,
             () => Actor.IdeaConfigLO.Dictionary,
             () => Rewards.RewardNameLO.Dictionary,
+            () => GameModeLO.Dictionary,
+            () => Actor.NatureConfigLO.Dictionary,
+            () => Items.ItemConfigLO.Dictionary,
         };
         Singleton<UIManager>.Instance.Open(typeof(SceneLoadingPanel), LayerType.Loading,
             new SceneLoadingPanel.LoadingPanelArgs(this, StartGame));

@@ -32,12 +32,4 @@ public class PlayerBuffModel : Model<PlayerBuffModel, PlayerBuffModelEventType>
         m_Rates.TryGetValue(type, out rate);
         return rate;
     }
-
-    /// <summary>
-    /// Adds a buff's rate to that type; a negative rate takes it off again.
-    /// </summary>
-    public void AddProFixRate(PlayerBuffType type, float rate)
-    {
-        m_Rates[type] = GetProFixRate(type) + rate;
-    }
 }

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -19,16 +21,25 @@ public class RewardTests
         return list;
     }
 
+    /// <summary>
+    /// Starts a game whose save holds the player's buffs, e.g. {"PlayerGold": 0.2}.
+    /// </summary>
+    private static void BootWithBuffs(string buffs)
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        File.WriteAllText(Path.Combine(dir, "PlayerBuffModel.json"), buffs);
+        TestGame.Boot(dir);
+    }
+
     [Fact]
     public void ListsMergePayAndCreditWithBuffAndGameModeRate()
     {
-        TestGame.Boot();
+        BootWithBuffs("{\"PlayerGold\": 0.2, \"PlayerResearch\": 0.5}");
         Dictionary<RewardType, float> rates = GameModeLO.Get(1).RewardRate;
         rates[RewardType.Gold] = 1.5f;
         try
         {
-            Model<PlayerBuffModel, PlayerBuffModelEventType>.Instance.AddProFixRate(PlayerBuffType.PlayerGold, 0.2f);
-            Model<PlayerBuffModel, PlayerBuffModelEventType>.Instance.AddProFixRate(PlayerBuffType.PlayerResearch, 0.5f);
             Wallet.Gold = 500;
             Wallet.Gem = 10;
             Wallet.Research = 40;
@@ -68,10 +79,9 @@ public class RewardTests
     [Fact]
     public void CreditsRoundUpAndCostsRoundDown()
     {
-        TestGame.Boot();
+        BootWithBuffs("{\"PlayerGem\": 0.25}");
         Wallet.Gem = 10;
         Wallet.Research = 0;
-        Model<PlayerBuffModel, PlayerBuffModelEventType>.Instance.AddProFixRate(PlayerBuffType.PlayerGem, 0.25f);
 
         // The buff adds to the factor: ceil(5*(0.5+0.25)) = 4.
         NewList((RewardType.Gem, 5)).WriteInFactor(0.5f);
