@@ -228,6 +228,48 @@ public class InputTests
     }
 
     [Fact]
+    public void DismantlingAndRepairingAreRefusedWithTheirReasons()
+    {
+        TestGame.Boot();
+        DismantleManager dismantle = Singleton<DismantleManager>.Instance;
+        RepairManager repair = Singleton<RepairManager>.Instance;
+        int gold = Wallet.Gold;
+
+        Assert.False(dismantle.DismantleBuild(1));
+        Assert.Equal("This building cannot be dismantled.", Pop());
+        Assert.True(dismantle.DismantleBuild(2));
+        Pop();
+        Assert.False(dismantle.DismantleBuild(2));
+        Assert.Equal("This building is already being dismantled.", Pop());
+
+        // A rally point stays while an enemy is about.
+        BuildVo rally = Builds.GetBuildVoFromLo(global::Map.BuildConfigLO.Get(7), new Vector2Int(6, 3));
+        rally.ProVo = Model<BattleModel, BaseModelEvent>.Instance.GetBuildProVo(BuildType.Rally, 1);
+        Builds.CreateBuild(rally);
+        EnemyActor.Create(new Vector2Int(12, 12), 1);
+        Assert.False(dismantle.DismantleBuild(rally.Id));
+        Assert.Equal("Cannot dismantle the rally point while exploring.", Pop());
+
+        Wallet.Gold = 0;
+        Assert.False(dismantle.DismantleBuild(3));
+        Assert.Equal("Not enough gold.", Pop());
+        BuildProxy workshop = At(3, 5);
+        workshop.FixHp(-30);
+        repair.RepairBuild(3);
+        Assert.Equal("Not enough gold.", Pop());
+        Assert.Equal(workshop.ProVo.HpMax - 30, workshop.ProVo.Hp);
+
+        Wallet.Gold = gold;
+        repair.RepairBuild(4);
+        Assert.Equal("This building does not need repair.", Pop());
+        // Only the World part of the map can be changed.
+        Map.GetTile(workshop.IsoPosition).PartType = PartType.Race;
+        Assert.False(dismantle.DismantleBuild(3));
+        Assert.Equal("This area cannot be changed.", Pop());
+        Assert.Equal(gold, Wallet.Gold);
+    }
+
+    [Fact]
     public void AMovedBuildingMayOverlapTheCellsItLeaves()
     {
         TestGame.Boot();
