@@ -203,11 +203,30 @@ public class BuildModel : Model<BuildModel, BuildModelEventType>
 
         // 日更新
         Model<UserModel, UserModelEventType>.Instance.AddEventListener(UserModelEventType.DateDayUpdate, DayUpdateHandler);
+        // 地块更新
+        Model<MapModel, MapModelEventType>.Instance.AddEventListener(MapModelEventType.TileUpdate, TileUpdateHandler);
         // 定位到矿车站的位置
         BuildProxy build = GetSingleBuild(BuildType.Recruit);
         if (build != null)
         {
             Singleton<CameraManager>.Instance.SetPosition(build.Position.x, build.Position.y);
+        }
+    }
+
+    /// <summary>
+    /// A cell's ground changed: each building whose one-cell ring holds it checks its road access
+    /// again, and its job state follows. A building being dismantled keeps its state.
+    /// </summary>
+    private void TileUpdateHandler(IEventListener<MapModelEventType> target, object args)
+    {
+        Vector3 position = Singleton<MapManager>.Instance.GetWorldPosition((Vector2Int)args);
+        foreach (BuildProxy build in m_BuildStore.Values)
+        {
+            if (!build.IsDismantling && build.IsPrepareEntry(position))
+            {
+                build.UpdateValidState();
+                build.UpdateJobState();
+            }
         }
     }
 
@@ -732,10 +751,11 @@ public class BuildModel : Model<BuildModel, BuildModelEventType>
         // here.
         if (m_DataStore.ContainsKey(id))
         {
+            // Sent while the building is still in the stores, so listeners can still look it up.
+            DispatchEvent(BuildModelEventType.RemoveBuild, id);
+
             m_DataStore.Remove(id);
             RemoveBuildProxy(id);
-
-            DispatchEvent(BuildModelEventType.RemoveBuild, id);
 
             DispatchEvent(BuildModelEventType.AmountUpdate);
         }

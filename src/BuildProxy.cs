@@ -1529,6 +1529,14 @@ public class BuildProxy : MonoBehaviourEventListener<BuildUpdateType>, IComparab
         }
     }
 
+    public void UpdateJobState()
+    {
+        if (m_JobParser != null)
+        {
+            m_JobParser.UpdateJobState();
+        }
+    }
+
     public void SetJobTask(int id)
     {
         if (m_JobParser != null)

@@ -43,6 +43,27 @@ public class DismantleManager : Singleton<DismantleManager>, IInputHandler
 
     public void ExitHandler()
     {
+        m_IsRunning = false;
+
+        if (m_DraggingProxy != null)
+        {
+            m_DraggingProxy.gameObject.SetActive(false);
+        }
+
+        if (m_LastSelectBuild != null)
+        {
+            // A building already dismantling keeps its state and stays referenced.
+            if (!m_LastSelectBuild.IsDismantling)
+            {
+                m_LastSelectBuild.UpdateValidState();
+                m_LastSelectBuild = null;
+            }
+        }
+        // Reset so the next start re-places the preview even if the centre cell is unchanged.
+        m_LastMoveIsoPosition = new Vector2Int(9999, 9999);
+
+        MapManager.Instance.ShowActors();
+        UpdateManager.Instance.Resume();
     }
 
     /// <summary>
@@ -436,27 +457,5 @@ public class DismantleManager : Singleton<DismantleManager>, IInputHandler
     public void CancelDismantle()
     {
         InputManager.Instance.ChangeModel(InputType.Common);
-
-        m_IsRunning = false;
-
-        if (m_DraggingProxy != null)
-        {
-            m_DraggingProxy.gameObject.SetActive(false);
-        }
-
-        if (m_LastSelectBuild != null)
-        {
-            // A building already dismantling keeps its state and stays referenced.
-            if (!m_LastSelectBuild.IsDismantling)
-            {
-                m_LastSelectBuild.UpdateValidState();
-                m_LastSelectBuild = null;
-            }
-        }
-        // Reset so the next start re-places the preview even if the centre cell is unchanged.
-        m_LastMoveIsoPosition = new Vector2Int(9999, 9999);
-
-        MapManager.Instance.ShowActors();
-        UpdateManager.Instance.Resume();
     }
 }

@@ -51,6 +51,24 @@ public class RepairManager : Singleton<RepairManager>, IInputHandler
 
     public void ExitHandler()
     {
+        m_IsRunning = false;
+
+        if (m_DraggingProxy != null)
+        {
+            m_DraggingProxy.gameObject.SetActive(false);
+        }
+
+        // Unlike dismantle mode, any selection is restored here, including caves and decorations
+        // that were never highlighted.
+        if (m_LastSelectBuild != null)
+        {
+            m_LastSelectBuild.UpdateValidState();
+            m_LastSelectBuild = null;
+        }
+        m_LastMoveIsoPosition = new Vector2Int(9999, 9999);
+
+        MapManager.Instance.ShowActors();
+        UpdateManager.Instance.Resume();
     }
 
     /// <summary>
@@ -355,24 +373,5 @@ public class RepairManager : Singleton<RepairManager>, IInputHandler
     public void CancelDismantle()
     {
         InputManager.Instance.ChangeModel(InputType.Common);
-
-        m_IsRunning = false;
-
-        if (m_DraggingProxy != null)
-        {
-            m_DraggingProxy.gameObject.SetActive(false);
-        }
-
-        // Unlike dismantle mode, any selection is restored here, including caves and decorations
-        // that were never highlighted.
-        if (m_LastSelectBuild != null)
-        {
-            m_LastSelectBuild.UpdateValidState();
-            m_LastSelectBuild = null;
-        }
-        m_LastMoveIsoPosition = new Vector2Int(9999, 9999);
-
-        MapManager.Instance.ShowActors();
-        UpdateManager.Instance.Resume();
     }
 }

@@ -22,7 +22,7 @@ public abstract class BuildInputHandler<T> : Singleton<T>, IInputHandler where T
     protected BuildConfigLO m_Lo;
 
     /// <summary>
-    /// Re-entry is ignored while running; Cancel clears the flag so the mode can start again.
+    /// Re-entry is ignored while running; ExitHandler clears the flag so the mode can start again.
     /// </summary>
     protected void StartPreview(InputType type, BuildConfigLO lo)
     {
@@ -79,8 +79,19 @@ public abstract class BuildInputHandler<T> : Singleton<T>, IInputHandler where T
     {
     }
 
-    public void ExitHandler()
+    /// <summary>
+    /// The mode ends, also when another mode starts over it: the preview hides, actors show again
+    /// and the world resumes.
+    /// </summary>
+    public virtual void ExitHandler()
     {
+        m_IsRunning = false;
+        m_IsDragging = false;
+        m_DraggingProxy.gameObject.SetActive(false);
+        m_LastMoveIsoPosition = new Vector2Int(9999, 9999);
+
+        MapManager.Instance.ShowActors();
+        UpdateManager.Instance.Resume();
     }
 
     public void OnUpdate(float deltaTime)
@@ -327,17 +338,10 @@ public abstract class BuildInputHandler<T> : Singleton<T>, IInputHandler where T
     }
 
     /// <summary>
-    /// Back to common input; the preview hides, actors show again and the world resumes.
+    /// Back to common input, which ends the mode (ExitHandler).
     /// </summary>
-    public virtual void Cancel()
+    public void Cancel()
     {
         InputManager.Instance.ChangeModel(InputType.Common);
-        m_IsRunning = false;
-        m_IsDragging = false;
-        m_DraggingProxy.gameObject.SetActive(false);
-        m_LastMoveIsoPosition = new Vector2Int(9999, 9999);
-
-        MapManager.Instance.ShowActors();
-        UpdateManager.Instance.Resume();
     }
 }

@@ -129,9 +129,9 @@ public class BuildMoveManager : BuildInputHandler<BuildMoveManager>
         UpdatePreviewColor();
     }
 
-    public override void Cancel()
+    public override void ExitHandler()
     {
         Drop();
-        base.Cancel();
+        base.ExitHandler();
     }
 }

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The default mode: a left click on a building selects it, a click elsewhere clears the selection.
+/// The default mode: a left click on any cell of a building selects it, a click elsewhere clears
+/// the selection.
 /// </summary>
 public class CommonInputHandler : IInputHandler
 {
@@ -21,7 +22,15 @@ public class CommonInputHandler : IInputHandler
     {
         var isoPos = MapManager.Instance.GetIsoPositionFromMousePosition(Input.mousePosition);
         var buildModel = Model<BuildModel, BuildModelEventType>.Instance;
-        buildModel.SetSelectBuild(buildModel.GetBuild(isoPos));
+        BuildProxy select = null;
+        foreach (var build in buildModel.BuildStore.Values)
+        {
+            if (build.OccupationRect().Contains(isoPos))
+            {
+                select = build;
+            }
+        }
+        buildModel.SetSelectBuild(select);
     }
 
     public void OnMouseLeftUpAnyWhere()

@@ -245,8 +245,12 @@ public class BuildTests
         Assert.True(home.BindWorker > 0);
         Assert.True(workshop.HasValidWorker());
 
-        workshop.RemoveWorkRelation(home);
+        // A removed home is unlinked and the workshop warns that it has no worker.
+        GameObject warning = workshop.transform.Find("TipEmpty").gameObject;
+        Assert.False(warning.activeSelf);
+        Builds.RemoveBuild(home.Id);
         Assert.False(workshop.HasValidWorker());
+        Assert.True(warning.activeSelf);
     }
 
     [Fact]

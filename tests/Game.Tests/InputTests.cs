@@ -168,6 +168,55 @@ public class InputTests
     }
 
     [Fact]
+    public void AModeStartedOverAnotherEndsItAndARightClickResumesTheWorld()
+    {
+        TestGame.Boot();
+        Singleton<BuildPreviewManager>.Instance.PreviewBuild(10);
+        Singleton<BuildPreviewManager>.Instance.PreviewBuild(2);
+        Assert.False(StandIn.Find("Map/Builds/PreviewWallPreview").activeSelf);
+        Singleton<DismantleManager>.Instance.StartDismantle();
+        Assert.False(StandIn.Find("Map/Builds/PreviewBuildPreview").activeSelf);
+
+        ClickCell(6, 6, 1);
+        Assert.Equal(InputType.Common, Mode);
+        Assert.False(Singleton<UpdateManager>.Instance.IsPause);
+        Assert.False(StandIn.Find("Map/Builds/Dismantle_Id:-1").activeSelf);
+        Singleton<BuildPreviewManager>.Instance.PreviewBuild(10);
+        Assert.Equal(InputType.WallPreview, Mode);
+    }
+
+    [Fact]
+    public void AClickOnAnyCellOfALargeBuildingSelectsIt()
+    {
+        TestGame.Boot();
+        ClickCell(5, 4);
+        Assert.True(At(4, 3).IsSelectBuild);
+    }
+
+    [Fact]
+    public void RoadsLaidOrRemovedBesideABuildingChangeItsRoadAccessAndJob()
+    {
+        TestGame.Boot();
+        BuildVo vo = Builds.GetBuildVoFromLo(global::Map.BuildConfigLO.Get(3), new Vector2Int(5, 5));
+        vo.ProVo = Model<BattleModel, BaseModelEvent>.Instance.GetBuildProVo(BuildType.Research, 1);
+        Builds.CreateBuild(vo);
+        BuildProxy workshop = At(5, 5);
+        JobModel jobs = Model<JobModel, BaseModelEvent>.Instance;
+        Assert.False(workshop.IsValid);
+
+        Singleton<BuildRoadManager>.Instance.StartBuildRoad();
+        Act(6, 5);
+        ClickCell(6, 5, 1);
+        Assert.True(workshop.IsValid);
+        Assert.True(jobs.HasJobCache(JobType.Produce, workshop));
+
+        Singleton<DismantleManager>.Instance.StartDismantle();
+        Act(6, 5);
+        Assert.False(workshop.IsValid);
+        Assert.False(jobs.HasJobCache(JobType.Produce, workshop));
+    }
+
+    [Fact]
     public void PlacingIsRefusedOnTakenCellsAndWithoutGoldAndARightClickCancels()
     {
         TestGame.Boot();
