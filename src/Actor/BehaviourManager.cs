@@ -11,6 +11,9 @@ public class BehaviourManager : Singleton<BehaviourManager>
         { "Wait", typeof(WaitBehaviour) },
         { "MoveToJob", typeof(MoveToJobBehaviour) },
         { "Work", typeof(WorkBehaviour) },
+        { "MoveToAid", typeof(MoveToAidBehaviour) },
+        { "CarryHome", typeof(CarryHomeBehaviour) },
+        { "PutDown", typeof(PutDownBehaviour) },
     };
 
     public IBehaviourParser GetParser(string name)

@@ -20,6 +20,10 @@ public class BehaviourVo : IPoolInstance
     /// </summary>
     public bool IsAid { get; set; }
     public long ToBuildId { get; set; }
+    /// <summary>
+    /// The fallen resident a rescue is for.
+    /// </summary>
+    public long ToActorId { get; set; }
 
     public void Impl()
     {
@@ -31,5 +35,6 @@ public class BehaviourVo : IPoolInstance
         IsWork = false;
         IsAid = false;
         ToBuildId = 0;
+        ToActorId = 0;
     }
 }

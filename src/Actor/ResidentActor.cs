@@ -107,6 +107,16 @@ public abstract class ResidentActor : MonoBehaviourEventListener<ActorProType>, 
         Model<JobModel, BaseModelEvent>.Instance.AddFallDown(Id);
     }
 
+    /// <summary>
+    /// Gets up from a fall with full health and goes back to its default ideas.
+    /// </summary>
+    public void GetUp()
+    {
+        m_Vo.IsDead = false;
+        Health = ActorProLimitType.HealthMaxValue;
+        IdeaStateType = IdeaStateType.Reset;
+    }
+
     void Update()
     {
         if (Singleton<UpdateManager>.Instance.IsPause)
@@ -488,6 +498,15 @@ public abstract class ResidentActor : MonoBehaviourEventListener<ActorProType>, 
             return false;
         }
         return proxy.FindPath(m_Position) != null;
+    }
+
+    /// <summary>
+    /// Picks up a resident, who then moves with this one.
+    /// </summary>
+    public void CarryActor(ResidentActor actor)
+    {
+        m_Package.Add(actor);
+        actor.SetPosition(m_Position);
     }
 
     public void ClearPackage()

@@ -11,6 +11,7 @@ public class ActorTests
 {
     static RiskerModel Risker => Model<RiskerModel, RiskerModelEvent>.Instance;
     static BuildModel Build => Model<BuildModel, BuildModelEventType>.Instance;
+    static JobModel Job => Model<JobModel, BaseModelEvent>.Instance;
 
     /// <summary>
     /// The resident with the default map's one home (it got it first), or a homeless one.
@@ -176,7 +177,7 @@ public class ActorTests
     {
         TestGame.Boot();
         Assert.Equal(IdeaStateType.Idle, Singleton<IdeaManager>.Instance.GetDefaultIdeaState(UnitType.Risker));
-        Assert.Equal(new List<int> { 1, 2 }, Singleton<IdeaManager>.Instance.GetIdeaList(IdeaStateType.Idle).ConvertAll(e => e.id));
+        Assert.Equal(new List<int> { 1, 2, 4 }, Singleton<IdeaManager>.Instance.GetIdeaList(IdeaStateType.Idle).ConvertAll(e => e.id));
         Assert.Null(Singleton<IdeaManager>.Instance.GetIdeaList(IdeaStateType.BattleActor));
 
         RiskerActor worker = Worker();
@@ -275,6 +276,51 @@ public class ActorTests
         TestGame.Run(0.1f);
         Assert.Equal(IdeaStateType.FallDown, MapManager.Instance.GetUnit<RiskerActor>(fallen.Id).IdeaStateType);
         Assert.True(Model<JobModel, BaseModelEvent>.Instance.IsNeedAid(fallen.Id));
+    }
+
+    [Fact]
+    public void J16_AFallenResidentIsCarriedHomeAndGetsUp()
+    {
+        TestGame.Boot();
+        Workshop.SetJobTask(0);
+        TestGame.Run(0.1f);
+        RiskerActor fallen = Resident(true);
+        BuildProxy home = Build.GetBuild(fallen.Home);
+        Assert.False(home.IsPrepareEntry(fallen.Position));
+        fallen.Health = 0;
+        // The fall wakes the first free resident at once.
+        Assert.Equal("Aid", Resident(false).CurIdea.Idea);
+        Assert.True(Job.IsAided(fallen.Id));
+        TestGame.Run(1);
+        Assert.Equal("CarryHomeBehaviour", Resident(false).CurIdea.BehaviourName);
+        TestGame.Run(3);
+        Assert.True(home.IsPrepareEntry(fallen.Position));
+        Assert.False(fallen.IsDead);
+        Assert.False(Job.IsNeedAid(fallen.Id));
+        Assert.Equal(ActorProLimitType.HealthMaxValue, fallen.Health);
+        Assert.Equal(IdeaStateType.Idle, fallen.IdeaStateType);
+    }
+
+    [Fact]
+    public void J16_ARescueBrokenOffPutsTheResidentDownAndFreesTheJob()
+    {
+        TestGame.Boot();
+        RiskerActor fallen = Resident(true);
+        RiskerActor rescuer = Resident(false);
+        RiskerActor other = MapManager.Instance.GetUnit<RiskerActor>(Risker.GetResidentList()[2]);
+        fallen.Health = 0;
+        TestGame.Run(1);
+        Assert.Equal("CarryHomeBehaviour", rescuer.CurIdea.BehaviourName);
+
+        rescuer.IdeaStateType = IdeaStateType.BattleActor;
+        Vector3 dropped = fallen.Position;
+        rescuer.SetPosition(Vector3.zero);
+        Assert.Equal(dropped, fallen.Position);
+        Assert.True(Job.HasAidJob());
+        // The other resident takes it when his wait ends.
+        TestGame.Run(3);
+        Assert.Equal("Aid", other.CurIdea.Idea);
+        Assert.True(Job.IsAided(fallen.Id));
     }
 
     [Fact]
