@@ -133,11 +133,4 @@ public class RiskerModel : Model<RiskerModel, RiskerModelEvent>
         }
         Singleton<UserCacheMananger>.Instance.SaveCache(ModelName, null, m_Vos);
     }
-
-    public override void ClearCacheData()
-    {
-        m_Vos = null;
-        m_ResidentList.Clear();
-        base.ClearCacheData();
-    }
 }

@@ -51,16 +51,6 @@ namespace UnityEngine
                 c.z + screen.z);
         }
 
-        /// <summary>World to screen pixels; z is the distance in front of the camera.</summary>
-        public Vector3 WorldToScreenPoint(Vector3 world)
-        {
-            Vector3 c = transform.position;
-            return new Vector3(
-                (world.x - c.x) * PixelsPerUnit + Screen.width * 0.5f,
-                (world.y - c.y) * PixelsPerUnit + Screen.height * 0.5f,
-                world.z - c.z);
-        }
-
         private float PixelsPerUnit
         {
             get { return m_OrthographicSize == 0f ? 0f : Screen.height * 0.5f / m_OrthographicSize; }

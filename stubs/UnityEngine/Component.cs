@@ -42,11 +42,6 @@ namespace UnityEngine
             return m_GameObject.GetComponent<T>();
         }
 
-        public T GetComponentInChildren<T>()
-        {
-            return m_GameObject.GetComponentInChildren<T>();
-        }
-
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             return m_GameObject.GetComponentsInChildren<T>(includeInactive);

@@ -135,13 +135,6 @@ namespace UnityEngine
             return null;
         }
 
-        /// <summary>The first T on this object or a descendant, depth first; active objects only.</summary>
-        public T GetComponentInChildren<T>()
-        {
-            T[] all = GetComponentsInChildren<T>(false);
-            return all.Length > 0 ? all[0] : default(T);
-        }
-
         /// <summary>Every T on this object and its descendants, depth first.</summary>
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {

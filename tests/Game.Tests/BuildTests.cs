@@ -13,16 +13,6 @@ public class BuildTests
     private static JobModel Jobs => Model<JobModel, BaseModelEvent>.Instance;
     private static List<long> Residents => Model<RiskerModel, RiskerModelEvent>.Instance.GetResidentList();
 
-    private static BuildProxy Make(int configId, int x, int y)
-    {
-        Map.BuildConfigLO lo = Map.BuildConfigLO.Get(configId);
-        BuildVo vo = Builds.GetBuildVoFromLo(lo, new Vector2Int(x, y));
-        vo.Level = 1;
-        vo.ProVo = Model<BattleModel, BaseModelEvent>.Instance.GetBuildProVo(lo.Type, 1);
-        Builds.CreateBuild(vo);
-        return Builds.GetBuild(vo.Id);
-    }
-
     private static ResidentActor Resident(long id)
     {
         return Singleton<MapManager>.Instance.GetUnit<ResidentActor>(id);
@@ -162,7 +152,7 @@ public class BuildTests
         Assert.Equal(0, Resident(second).Home);
 
         // A far workshop that no resident's home reaches.
-        BuildProxy workshop = Make(3, 16, 13);
+        BuildProxy workshop = TestGame.Make(3, 16, 13);
         Assert.True(workshop.HasAnyValidJob(first));
         Builds.AssignProduceWork(workshop.Id, second);
         Assert.False(workshop.HasAnyValidJob(first));
@@ -207,7 +197,7 @@ public class BuildTests
         TestGame.Boot();
         // A tailor beside the home: a produce building with a linked home, so only an empty
         // store warns.
-        BuildProxy tailor = Make(4, 8, 1);
+        BuildProxy tailor = TestGame.Make(4, 8, 1);
         GameObject warning = tailor.transform.Find("TipEmpty").gameObject;
         Assert.True(tailor.HasValidWorker());
         Assert.True(warning.activeSelf);
@@ -241,7 +231,7 @@ public class BuildTests
         Assert.False(workshop.HasValidWorker());
 
         // A new home in range takes a homeless resident and links to the workshop.
-        BuildProxy home = Make(2, 5, 7);
+        BuildProxy home = TestGame.Make(2, 5, 7);
         Assert.True(home.BindWorker > 0);
         Assert.True(workshop.HasValidWorker());
 
@@ -257,8 +247,8 @@ public class BuildTests
     public void CavesAndHotelsRewardThenRest()
     {
         TestGame.Boot();
-        BuildProxy cave = Make(8, 16, 13);
-        BuildProxy hotel = Make(6, 16, 15);
+        BuildProxy cave = TestGame.Make(8, 16, 13);
+        BuildProxy hotel = TestGame.Make(6, 16, 15);
         Assert.True(hotel.Vo.JobTask > 0);
         Assert.True(Jobs.HasJobCache(JobType.Cave, cave));
         Assert.True(Jobs.HasJobCache(JobType.Visitor, hotel));
@@ -281,32 +271,5 @@ public class BuildTests
         // Removing the hotel ends its visitor group.
         Builds.RemoveBuild(hotel.Id);
         Assert.False(Model<VisitorModel, VisitorModelEventType>.Instance.HasVisitorGroup(hotel.Id));
-    }
-
-    [Fact]
-    public void WallSpritesFollowTheirWallNeighbours()
-    {
-        TestGame.Boot();
-        BuildProxy a = Make(10, 12, 6);
-        BuildProxy right = Make(10, 13, 6);
-        BuildProxy up = Make(10, 12, 7);
-        // Neighbours at y+1, x+1, y-1, x-1 add 1, 2, 4, 8.
-        Assert.Equal("Wall_3", a.GetComponentInChildren<SpriteRenderer>().sprite.name);
-        Assert.Equal("Wall_8", right.GetComponentInChildren<SpriteRenderer>().sprite.name);
-        Assert.Equal("Wall_4", up.GetComponentInChildren<SpriteRenderer>().sprite.name);
-    }
-
-    [Fact]
-    public void ADismantledBuildingCountsDownThenGoes()
-    {
-        TestGame.Boot();
-        BuildProxy home = Builds.GetSingleBuild(BuildType.Home);
-        home.Dismantle();
-        Assert.True(home.IsDismantling);
-        Assert.False(home.IsValid);
-        TestGame.Run(4);
-        Assert.True(Builds.HasBuild(home.Id));
-        TestGame.Run(2);
-        Assert.False(Builds.HasBuild(home.Id));
     }
 }

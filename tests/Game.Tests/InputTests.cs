@@ -14,21 +14,13 @@ public class InputTests
     private static MapModel Map => Model<MapModel, MapModelEventType>.Instance;
     private static InputType Mode => Singleton<InputManager>.Instance.Type;
 
-    private static void ClickCell(int x, int y, int button = 0)
-    {
-        Vector3 screen = Camera.main.WorldToScreenPoint(Singleton<MapManager>.Instance.GetWorldPosition(new Vector2Int(x, y)));
-        TestGame.Mouse(screen.x, screen.y);
-        TestGame.Press(button);
-        TestGame.Release(button);
-    }
-
     /// <summary>
     /// The first click brings the preview to the cell, the second acts on it.
     /// </summary>
     private static void Act(int x, int y)
     {
-        ClickCell(x, y);
-        ClickCell(x, y);
+        TestGame.ClickCell(x, y);
+        TestGame.ClickCell(x, y);
     }
 
     /// <summary>
@@ -81,7 +73,7 @@ public class InputTests
         Assert.Equal(gold - 4, Wallet.Gold);
         Assert.Equal(InputType.RoadPreview, Mode);
 
-        ClickCell(6, 6, 1);
+        TestGame.ClickCell(6, 6, 1);
         Assert.Equal(InputType.Common, Mode);
         Assert.False(Singleton<UpdateManager>.Instance.IsPause);
     }
@@ -132,7 +124,7 @@ public class InputTests
         Assert.Equal("Home will be dismantled in 5 seconds.", Pop());
         Assert.Equal(gold - Builds.GetDismantleBuildCost(), Wallet.Gold);
 
-        ClickCell(7, 3, 1);
+        TestGame.ClickCell(7, 3, 1);
         TestGame.Run(6);
         Assert.Null(At(7, 3));
         Assert.Equal("Home has been dismantled.", Pop());
@@ -155,13 +147,13 @@ public class InputTests
     public void J9_AClickSelectsABuildingAndAClickElsewhereBringsTheBuildMenuBack()
     {
         TestGame.Boot();
-        ClickCell(7, 3);
+        TestGame.ClickCell(7, 3);
         TestGame.Run(0.5f);
         Assert.True(At(7, 3).IsSelectBuild);
         Assert.True(Singleton<UIManager>.Instance.IsOpen(typeof(SelectBuildMenuPanel)));
         Assert.False(Singleton<UIManager>.Instance.IsOpen(typeof(BottomMenuPanel)));
 
-        ClickCell(6, 6);
+        TestGame.ClickCell(6, 6);
         Assert.False(At(7, 3).IsSelectBuild);
         Assert.False(Singleton<UIManager>.Instance.IsOpen(typeof(SelectBuildMenuPanel)));
         Assert.True(Singleton<UIManager>.Instance.IsOpen(typeof(BottomMenuPanel)));
@@ -177,7 +169,7 @@ public class InputTests
         Singleton<DismantleManager>.Instance.StartDismantle();
         Assert.False(StandIn.Find("Map/Builds/PreviewBuildPreview").activeSelf);
 
-        ClickCell(6, 6, 1);
+        TestGame.ClickCell(6, 6, 1);
         Assert.Equal(InputType.Common, Mode);
         Assert.False(Singleton<UpdateManager>.Instance.IsPause);
         Assert.False(StandIn.Find("Map/Builds/Dismantle_Id:-1").activeSelf);
@@ -189,7 +181,7 @@ public class InputTests
     public void AClickOnAnyCellOfALargeBuildingSelectsIt()
     {
         TestGame.Boot();
-        ClickCell(5, 4);
+        TestGame.ClickCell(5, 4);
         Assert.True(At(4, 3).IsSelectBuild);
     }
 
@@ -197,16 +189,13 @@ public class InputTests
     public void RoadsLaidOrRemovedBesideABuildingChangeItsRoadAccessAndJob()
     {
         TestGame.Boot();
-        BuildVo vo = Builds.GetBuildVoFromLo(global::Map.BuildConfigLO.Get(3), new Vector2Int(5, 5));
-        vo.ProVo = Model<BattleModel, BaseModelEvent>.Instance.GetBuildProVo(BuildType.Research, 1);
-        Builds.CreateBuild(vo);
-        BuildProxy workshop = At(5, 5);
+        BuildProxy workshop = TestGame.Make(3, 5, 5);
         JobModel jobs = Model<JobModel, BaseModelEvent>.Instance;
         Assert.False(workshop.IsValid);
 
         Singleton<BuildRoadManager>.Instance.StartBuildRoad();
         Act(6, 5);
-        ClickCell(6, 5, 1);
+        TestGame.ClickCell(6, 5, 1);
         Assert.True(workshop.IsValid);
         Assert.True(jobs.HasJobCache(JobType.Produce, workshop));
 
@@ -234,7 +223,7 @@ public class InputTests
         Assert.Equal("Not enough gold.", Pop());
         Assert.Equal(count, Builds.GetBuildAmount());
 
-        ClickCell(6, 6, 1);
+        TestGame.ClickCell(6, 6, 1);
         Assert.Equal(InputType.Common, Mode);
         Assert.False(Singleton<UpdateManager>.Instance.IsPause);
         Assert.False(StandIn.Find("Map/Builds/PreviewBuildPreview").activeSelf);
@@ -266,7 +255,7 @@ public class InputTests
         // Dropped back on its own cell the Workshop stays, for free.
         Act(3, 5);
         Assert.Equal(5, Wallet.Gold);
-        ClickCell(3, 5, 1);
+        TestGame.ClickCell(3, 5, 1);
 
         Wallet.Gold = gold;
         Singleton<DismantleManager>.Instance.DismantleBuild(2);
@@ -292,9 +281,7 @@ public class InputTests
         Assert.Equal("This building is already being dismantled.", Pop());
 
         // A rally point stays while an enemy is about.
-        BuildVo rally = Builds.GetBuildVoFromLo(global::Map.BuildConfigLO.Get(7), new Vector2Int(6, 3));
-        rally.ProVo = Model<BattleModel, BaseModelEvent>.Instance.GetBuildProVo(BuildType.Rally, 1);
-        Builds.CreateBuild(rally);
+        BuildProxy rally = TestGame.Make(7, 6, 3);
         EnemyActor.Create(new Vector2Int(12, 12), 1);
         Assert.False(dismantle.DismantleBuild(rally.Id));
         Assert.Equal("Cannot dismantle the rally point while exploring.", Pop());
@@ -324,7 +311,7 @@ public class InputTests
         TestGame.Boot();
         Singleton<BuildMoveManager>.Instance.StartMoveHandler();
         // The preview starts on the Station's cell, so one click picks it up.
-        ClickCell(4, 3);
+        TestGame.ClickCell(4, 3);
         Act(5, 3);
         Assert.Equal(BuildType.Recruit, At(5, 3).Lo.Type);
         Assert.Null(At(4, 3));

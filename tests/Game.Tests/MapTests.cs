@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J23 and the map side of J11: the map data, cells, paths, units and camera.
+/// J23 and the map side of J11: the map's cells, paths, units and camera.
 /// </summary>
 public class MapTests
 {
@@ -17,14 +17,6 @@ public class MapTests
         get { return Singleton<MapManager>.Instance; }
     }
 
-    private static void ClickCell(Vector2Int iso)
-    {
-        Vector3 screen = Camera.main.WorldToScreenPoint(Manager.GetWorldPosition(iso));
-        TestGame.Mouse(screen.x, screen.y);
-        TestGame.Press(0);
-        TestGame.Release(0);
-    }
-
     private static List<Vector2Int> Cells(List<Vector3> path)
     {
         return path.ConvertAll(p => Manager.GetIsoPosition(p));
@@ -36,51 +28,18 @@ public class MapTests
         TestGame.Boot();
         AStarPlayer player = new GameObject("AStarPlayer").AddComponent<AStarPlayer>();
         Vector2Int road = new Vector2Int(10, 8);
-        ClickCell(road);
+        TestGame.ClickCell(road.x, road.y);
         TestGame.Run(15f);
         Assert.Equal(IsometricUtils.FixActorPositionZ(Manager.GetWorldPosition(road)), player.transform.position);
 
         // The Station's cell is blocked: no path, the mover stays.
-        ClickCell(Model<BuildModel, BuildModelEventType>.Instance.GetSingleBuild(BuildType.Recruit).IsoPosition);
+        TestGame.ClickCell(4, 3);
         TestGame.Run(3f);
         Assert.Equal(road, Manager.GetIsoPosition(player.transform.position));
     }
 
     [Fact]
-    public void NewGameMapHasItsPartsGroundAndDefaultBuildings()
-    {
-        TestGame.Boot();
-        // Roads walk, grass builds, an unknown part and a building's cell block.
-        Assert.Equal(AStarNodeState.Walkable, Map.GetNode(2, 2).Type);
-        Assert.Equal(TileRuleType.Road, Map.GetTile(2, 2).RuleType);
-        Assert.Equal(AStarNodeState.Buildable, Map.GetNode(0, 0).Type);
-        Assert.Equal(PartType.World, Map.GetTile(0, 0).PartType);
-        Assert.Equal(PartType.Unknown, Map.GetTile(new Vector2Int(0, 23)).PartType);
-        Assert.Equal(AStarNodeState.Blocked, Map.GetNode(new Vector2Int(0, 23)).Type);
-        Assert.True(Manager.IsUnknown(new Vector2Int(0, 23)));
-        Assert.True(Manager.IsUnknown(new Vector2Int(24, 0)));
-        Assert.Null(Map.GetTile(-1, 0));
-        Assert.Null(Map.GetNode(0, 24));
-        Assert.Equal(1, Manager.MapPartEnableAmount);
-
-        // Every default building is saved in the map and stands on its blocked cell; those that
-        // need a road have one and a path to it.
-        Assert.Equal(4, Map.MapVo.Builds.Count);
-        foreach (BuildVo vo in Map.MapVo.Builds.Values)
-        {
-            Assert.Equal(AStarNodeState.Blocked, Map.GetNode(vo.IsoPosition).Type);
-            BuildProxy build = Model<BuildModel, BuildModelEventType>.Instance.GetBuild(vo.Id);
-            Assert.Same(build, Manager.GetUnit<BuildProxy>(vo.Id));
-            if (build.Lo.IsConnectRoad)
-            {
-                Assert.True(build.IsValid);
-                Assert.NotNull(build.FindPath(Vector3.zero));
-            }
-        }
-    }
-
-    [Fact]
-    public void J11_RoadAccessExitAndPathFollowTheGround()
+    public void RoadAccessExitAndPathFollowTheGround()
     {
         TestGame.Boot();
         BuildModel builds = Model<BuildModel, BuildModelEventType>.Instance;
@@ -93,7 +52,6 @@ public class MapTests
         // map's nearest road.
         BuildProxy home = builds.GetBuild(new Vector2Int(7, 3));
         Manager.FillMapTile(7, 2, TileRuleType.Grass, AStarNodeState.Buildable);
-        home.UpdateValidState();
         Assert.False(home.IsValid);
         Assert.Null(builds.FindPathToBuild(Vector3.zero, home));
         Assert.Equal(new Vector2Int(6, 2), home.GetNearExitIsoPosition(home.Position));

@@ -33,7 +33,7 @@ public class RewardTests
     }
 
     [Fact]
-    public void ListsMergePayAndCreditWithBuffAndGameModeRate()
+    public void J19_ListsMergePayAndCreditWithBuffAndGameModeRate()
     {
         BootWithBuffs("{\"PlayerGold\": 0.2, \"PlayerResearch\": 0.5}");
         Dictionary<RewardType, float> rates = GameModeLO.Get(1).RewardRate;

@@ -74,6 +74,34 @@ public static class TestGame
     }
 
     /// <summary>
+    /// A click with mouse button B (0 left, 1 right) on the centre of a map cell, at the pixel where
+    /// the camera shows it.
+    /// </summary>
+    public static void ClickCell(int x, int y, int button = 0)
+    {
+        Vector3 world = Singleton<MapManager>.Instance.GetWorldPosition(new Vector2Int(x, y));
+        Vector3 camera = Camera.main.transform.position;
+        float pixels = Screen.height * 0.5f / Singleton<CameraManager>.Instance.Zoom;
+        Mouse(Screen.width * 0.5f + (world.x - camera.x) * pixels, Screen.height * 0.5f + (world.y - camera.y) * pixels);
+        Press(button);
+        Release(button);
+    }
+
+    /// <summary>
+    /// Creates a level-1 building of that config at a cell.
+    /// </summary>
+    public static BuildProxy Make(int configId, int x, int y)
+    {
+        BuildModel builds = Model<BuildModel, BuildModelEventType>.Instance;
+        Map.BuildConfigLO lo = Map.BuildConfigLO.Get(configId);
+        BuildVo vo = builds.GetBuildVoFromLo(lo, new Vector2Int(x, y));
+        vo.Level = 1;
+        vo.ProVo = Model<BattleModel, BaseModelEvent>.Instance.GetBuildProVo(lo.Type, 1);
+        builds.CreateBuild(vo);
+        return builds.GetBuild(vo.Id);
+    }
+
+    /// <summary>
     /// Drops every singleton and model instance of the game, so the next use makes a new one.
     /// </summary>
     private static void ResetSingletons()

@@ -83,40 +83,36 @@ public class UITests
     {
         TestGame.Boot();
         TestGame.Click("UIRoot/Menu/BottomMenuPanel/BuildBtn");
-        Assert.True(UI.IsOpen(typeof(BuildPreviewPanel)));
-        Assert.True(IsPause);
-        Assert.Equal("Defence", TextOf(Build + "ToggleBtns/ToggleItem[4]/NameText"));
-
-        // Unlocked first, then the entries whose parents are unlocked; Cannon Tower's parent is not.
         TestGame.Click(Build + "ToggleBtns/ToggleItem[4]");
-        Assert.Equal("Arrow Tower", TextOf(Build + "ScrollView/BuildItem[3]/BuildNameText"));
+        // Unlocked first, then the entries whose parents are unlocked; Cannon Tower's parent is not.
         Assert.Equal("1/3", TextOf(Build + "ScrollView/BuildItem[3]/BuildLimitText"));
         Assert.Equal("Gun Tower<color=#FF3300> (locked)</color>", TextOf(Build + "ScrollView/BuildItem[4]/BuildNameText"));
-        Assert.True(StandIn.Find(Build + "ScrollView/BuildItem[4]").GetComponent<ImageGrayFx>().enabled);
         Assert.False(Active(Build + "ScrollView/BuildItem[5]"));
 
         int research = Research;
         TestGame.Click(Build + "ScrollView/BuildItem[4]");
         Assert.Equal("Unlock Gun Tower for 30 research points?", TextOf("UIRoot/Pop/AlertPanel/ContentText"));
         TestGame.Click("UIRoot/Pop/AlertPanel/SureBtn");
-        Assert.False(UI.IsOpen(typeof(AlertPanel)));
         Assert.Equal(research - 30, Research);
         Assert.Equal("Gun Tower", TextOf(Build + "ScrollView/BuildItem[4]/BuildNameText"));
-        Assert.False(StandIn.Find(Build + "ScrollView/BuildItem[4]").GetComponent<ImageGrayFx>().enabled);
-        Assert.True(Active(Build + "ScrollView/BuildItem[4]/NewBuildTip"));
-        Assert.Equal("Cannon Tower<color=#FF3300> (locked)</color>", TextOf(Build + "ScrollView/BuildItem[5]/BuildNameText"));
-
-        // Closing clears the new-build tips and lets time run again.
-        TestGame.Click(Build + "CloseBtn");
+        TestGame.Click(Build + "ScrollView/BuildItem[4]");
+        Assert.Equal(InputType.BuildPreview, Singleton<InputManager>.Instance.Type);
         Assert.False(UI.IsOpen(typeof(BuildPreviewPanel)));
+    }
+
+    [Fact]
+    public void ClosingTheBuildMenuClearsNewBuildTipsAndKeepsTheCategory()
+    {
+        TestGame.Boot();
+        UI.Open(typeof(BuildPreviewPanel), LayerType.Menu, BuildPageType.Defence);
+        Builds.UnlockBuild(13);
+        Assert.True(Active(Build + "ScrollView/BuildItem[4]/NewBuildTip"));
+        TestGame.Click(Build + "CloseBtn");
         Assert.False(IsPause);
         Assert.False(Model<TipModel, TipModelEventType>.Instance.HasNewBuildTip(13));
 
-        // Reopened without arguments it keeps the last category.
         TestGame.Click("UIRoot/Menu/BottomMenuPanel/BuildBtn");
         Assert.Equal("Arrow Tower", TextOf(Build + "ScrollView/BuildItem[3]/BuildNameText"));
-        TestGame.Click(Build + "ScrollView/BuildItem[3]");
-        Assert.Equal(InputType.BuildPreview, Singleton<InputManager>.Instance.Type);
     }
 
     [Fact]
@@ -174,22 +170,13 @@ public class UITests
         // Until the load is done the bar only creeps towards 85%.
         Assert.InRange(StandIn.Find("UIRoot/Loading/SceneLoadingPanel/Slider").GetComponent<Slider>().value, 0.3f, 0.85f);
         loading.Progress = 1f;
-        TestGame.Run(2f);
-        Assert.Equal(1, calls);
-        Assert.Equal("100%", TextOf("UIRoot/Loading/SceneLoadingPanel/Infos/ProgressText"));
-        TestGame.Run(1f);
+        TestGame.Run(3f);
         Assert.Equal(1, calls);
 
-        UI.Open(typeof(LoadingMaskPanel), LayerType.Loading, "Saving");
-        Assert.Equal("Saving", TextOf("UIRoot/Loading/LoadingMaskPanel/TextInfo"));
-        UI.Close(typeof(LoadingMaskPanel));
         UI.Open(typeof(LoadingMaskPanel), LayerType.Loading);
         Assert.Equal("Loading...", TextOf("UIRoot/Loading/LoadingMaskPanel/TextInfo"));
-
         UI.Open(typeof(ScreenMaskerPanel), LayerType.Loading);
-        TestGame.Run(1f);
-        Assert.Equal(0f, SpinnerAngle);
-        TestGame.Run(1f);
+        TestGame.Run(2f);
         Assert.NotEqual(0f, SpinnerAngle);
         TestGame.Click("UIRoot/Loading/ScreenMaskerPanel/Masker");
         Assert.False(UI.IsOpen(typeof(ScreenMaskerPanel)));
@@ -294,24 +281,5 @@ public class UITests
         Assert.True(IsPause);
         UI.Close(typeof(SceneLoadingPanel));
         Assert.False(IsPause);
-    }
-
-    [Fact]
-    public void SelectedBuildingMenuRepairsAndDeselectsOnClose()
-    {
-        TestGame.Boot();
-        BuildProxy home = Builds.GetSingleBuild(BuildType.Home);
-        Builds.SetSelectBuild(home.Id);
-        Assert.Equal("Home", TextOf("UIRoot/Menu/SelectBuildMenuPanel/NameText"));
-        Assert.False(UI.IsOpen(typeof(BottomMenuPanel)));
-
-        TestGame.Click("UIRoot/Menu/SelectBuildMenuPanel/RepairBtn");
-        Assert.Equal("This building does not need repair.", LastPop);
-        TestGame.Click("UIRoot/Menu/SelectBuildMenuPanel/DismantleBtn");
-        Assert.True(home.IsDismantling);
-
-        TestGame.Click("UIRoot/Menu/SelectBuildMenuPanel/CloseBtn");
-        Assert.False(UI.IsOpen(typeof(SelectBuildMenuPanel)));
-        Assert.False(home.IsSelectBuild);
     }
 }

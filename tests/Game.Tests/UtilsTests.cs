@@ -7,7 +7,7 @@ using Xunit;
 public class UtilsTests
 {
     [Fact]
-    public void Int32IsWrittenAndReadLittleEndian()
+    public void J24_Int32IsWrittenAndReadLittleEndian()
     {
         byte[] bytes = new byte[6];
         Assert.Equal(4, ByteUtils.WriteInt32(bytes, 1, 0x12345678));
