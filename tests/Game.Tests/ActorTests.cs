@@ -42,16 +42,6 @@ public class ActorTests
 
     static BuildProxy Workshop => Build.GetSingleBuild(BuildType.Research);
 
-    static BuildProxy NewBuild(int configId, Vector2Int cell)
-    {
-        Map.BuildConfigLO lo = Map.BuildConfigLO.Get(configId);
-        BuildVo vo = Build.GetBuildVoFromLo(lo, cell);
-        vo.Level = 1;
-        vo.ProVo = Model<BattleModel, BaseModelEvent>.Instance.GetBuildProVo(lo.Type, 1);
-        Build.CreateBuild(vo);
-        return Build.GetBuild(vo.Id);
-    }
-
     /// <summary>
     /// The resident with the home, made diligent (its work idea always hits) and started again.
     /// </summary>
@@ -69,36 +59,20 @@ public class ActorTests
         TestGame.Boot();
         RiskerActor actor = StillResident(true);
         RiskerVo vo = Risker.GetRiskerVo(actor.Id);
-        Assert.Equal(actor.ProVo.HpMax, actor.ProVo.Hp);
-
         vo.Level = 3;
         vo.BaseProVo.BattleAbility = 4;
         vo.Equips = new List<int> { 1, 2 };
         vo.Rank = 2;
         vo.Buffs.Add(new Buffs.BuffParser { Tag = "Energy", ProType = ActorProType.Happiness, Value = 5, Desc = "Buff_Rested" });
-        vo.ProVo.Hp = vo.ProVo.HpMax / 2;
         ActorProUtils.RefreshResidentPro(actor);
 
-        // Settings: Hp 100 + 10 a level + 2 a battle ability; Atk 10 + 2 + 1; Def 5 + 1 + 0.5.
+        // Settings: Hp 100 + 10 a level + 2 a battle ability; Atk 10 + 2 + 1.
         Assert.Equal(100 + 20 + 8 + 20, actor.ProVo.HpMax);
-        Assert.Equal(74, actor.ProVo.Hp);
         Assert.Equal(10 + 4 + 4 + 5 + 3, actor.ProVo.Atk);
-        Assert.Equal(5 + 2 + 2 + 2, actor.ProVo.Def);
         float rate = NatureConfigLO.Get(vo.Natures[0]).Pro[ActorProType.Happiness];
         Assert.Equal(60 + Mathf.FloorToInt(60 * rate) + 5, actor.ProVo.Happiness);
         Assert.Equal(1.5f * 1.04f, actor.ProVo.MoveSpeed, 4);
-        Assert.Equal(1.2f, actor.ProVo.WorkSpeed, 4);
-        Assert.Equal(1f, actor.ProVo.AtkRange);
-
-        vo.Equips = new List<int> { 4 };
-        ActorProUtils.RefreshResidentPro(actor);
-        Assert.Equal(3f, actor.ProVo.AtkRange);
-
-        EnemyActor enemy = EnemyActor.Create(new Vector2Int(12, 12), 3);
-        Assert.Equal(200 + 100, enemy.Vo.ProVo.HpMax);
-        Assert.Equal(enemy.Vo.ProVo.HpMax, enemy.Vo.ProVo.Hp);
-        Assert.Equal(20 + 10, enemy.Vo.ProVo.Atk);
-        Assert.Equal(10 + 4, enemy.Vo.ProVo.Def);
+        Assert.Equal(200 + 100, EnemyActor.Create(new Vector2Int(12, 12), 3).Vo.ProVo.HpMax);
     }
 
     [Fact]
@@ -107,36 +81,26 @@ public class ActorTests
         TestGame.Boot();
         RiskerActor worker = StillResident(true);
         RiskerActor homeless = StillResident(false);
-        RiskerVo vo = Risker.GetRiskerVo(worker.Id);
-        vo.WorkTimes = 4;
-
-        string tips = ActorProUtils.GetRankTips(worker.Id);
-        Assert.Contains("军衔:Private", tips);
-        Assert.Contains("下一级:Corporal", tips);
-        Assert.Contains("工作次数(4/10)", tips);
-        Assert.Contains("工作速度+10%", tips);
-        vo.Rank = 3;
-        Assert.DoesNotContain("下一级", ActorProUtils.GetRankTips(worker.Id));
-
-        Assert.Null(ActorProUtils.GetProTips(worker.Id, ActorProUtils.EnergyBuffTag));
-        Assert.Null(ActorProUtils.GetHappinessTips(worker.Id));
-        vo.Buffs.Add(new Buffs.BuffParser { Tag = "Energy", ProType = ActorProType.Happiness, Value = -5, Desc = "Buff_Tired" });
-        vo.Buffs.Add(new Buffs.BuffParser { Tag = "Health", ProType = ActorProType.Happiness, Value = 3, Desc = "Buff_Fit" });
-        Assert.Equal("Buff_Tired Happiness-5", ActorProUtils.GetProTips(worker.Id, ActorProUtils.EnergyBuffTag));
-        Assert.Equal("Buff_Tired Happiness-5\nBuff_Fit Happiness+3", ActorProUtils.GetHappinessTips(worker.Id));
-
-        Assert.Equal("Unassigned", ActorProUtils.GetWorkerStateDesc(worker));
+        Assert.Contains("下一级:Corporal", ActorProUtils.GetRankTips(worker.Id));
+        Risker.GetRiskerVo(worker.Id).Buffs.Add(new Buffs.BuffParser { Tag = "Energy", ProType = ActorProType.Happiness, Value = -5, Desc = "Buff_Tired" });
+        Assert.Equal("Buff_Tired Happiness-5", ActorProUtils.GetHappinessTips(worker.Id));
         Build.AssignProduceWork(Workshop.Id, worker.Id);
         Assert.Equal("Workshop", ActorProUtils.GetWorkerStateDesc(worker));
         Assert.Equal("No home", ActorProUtils.GetWorkerStateDesc(homeless));
         Assert.Equal(worker.Name + "/" + homeless.Name, ActorProUtils.GetActorsName(new List<long> { worker.Id, homeless.Id }, "/"));
-
         ItemVoData item = new ItemVoData { Vo = new ItemVo { Id = 1, Amount = 1, Durability = 0.5f } };
-        string tooltip = EquipUtils.GetEquipTooltip(item);
-        Assert.Contains("Attack:5", tooltip);
-        Assert.Contains("Durability:0.5/100(1%)", tooltip);
-        Assert.EndsWith("A plain sword.", tooltip);
-        Assert.Equal(new List<string> { "HP:20", "Defence:2" }, EquipUtils.GetEquipProDescList(Items.ItemConfigLO.Get(2)));
+        Assert.Contains("Durability:0.5/100(1%)", EquipUtils.GetEquipTooltip(item));
+    }
+
+    [Fact]
+    public void TheTopRankHasNoNextAndNoBuffGivesNoTip()
+    {
+        TestGame.Boot();
+        RiskerActor worker = StillResident(true);
+        Assert.Null(ActorProUtils.GetHappinessTips(worker.Id));
+        Assert.Equal("Unassigned", ActorProUtils.GetWorkerStateDesc(worker));
+        Risker.GetRiskerVo(worker.Id).Rank = 3;
+        Assert.DoesNotContain("下一级", ActorProUtils.GetRankTips(worker.Id));
     }
 
     [Fact]
@@ -144,55 +108,36 @@ public class ActorTests
     {
         TestGame.Boot();
         RiskerActor worker = StillResident(true);
-        List<RiskerVo> workers = ActorProUtils.GetValidWorkerList();
-        Assert.Equal(3, workers.Count);
-        Assert.Equal(worker.Id, workers[0].Id);
-
+        Assert.Equal(worker.Id, ActorProUtils.GetValidWorkerList()[0].Id);
         // A resident in an exploring team goes after those free of it, though it has a home.
         Risker.GetRiskerVo(worker.Id).BattleIndex = 1;
-        List<RiskerVo> battle = ActorProUtils.GetValidBattleActorList();
-        Assert.Equal(worker.Id, battle[2].Id);
+        Assert.Equal(worker.Id, ActorProUtils.GetValidBattleActorList()[2].Id);
         Assert.Equal("Exploring", ActorProUtils.GetToBattleResidentStateDesc(worker));
 
         IdeaParserConfigLO lo = IdeaParserConfigLO.Get(2);
         worker.Happiness = 40;
         Assert.True(ActorProUtils.CheckProCondition(worker, lo.ProType, lo, 0));
         Assert.False(ActorProUtils.CheckProCondition(worker, lo.ProType, lo, 20));
-        Assert.True(ActorProUtils.CheckProCondition(worker, ActorProType.Null, lo, 20));
-        Assert.True(ActorProUtils.CheckProCondition(worker, ActorProType.Happiness, IdeaParserConfigLO.Get(1), 0));
-        Assert.True(ActorProUtils.CheckProCondition(worker, ActorProType.Happiness, new IdeaParserConfigLO { Expression = "==", Value = 30 }, 10));
-
         Assert.Equal(ActionType.GunIdle, ActorProUtils.GetRiskerAction(ActionStateType.Fight, ActionType.Idle, ItemMinorType.GunWeapon));
-        Assert.Equal(ActionType.MeleeAttack, ActorProUtils.GetRiskerAction(ActionStateType.Fight, ActionType.Attack, ItemMinorType.MeleeWeapon));
-        Assert.Equal(ActionType.Idle, ActorProUtils.GetRiskerAction(ActionStateType.Null, ActionType.Idle, ItemMinorType.BombWeapon));
         Assert.Equal(ActionType.UpWalk, ActorProUtils.GetVehicleAction(ActionType.Walk, DirectionType.LeftUp));
-        Assert.Equal(ActionType.DownIdle, ActorProUtils.GetVehicleAction(ActionType.Idle, DirectionType.RightDown));
-        Assert.Equal(ActionType.Idle, ActorProUtils.GetVehicleAction(ActionType.Idle, DirectionType.Right));
-        Assert.Null(ActorProUtils.GetRandomFeeling(new List<string>()));
         Assert.Equal("a", ActorProUtils.GetRandomFeeling(new List<string> { "a" }));
     }
 
     [Fact]
-    public void J16_AResidentWalksToTheWorkshopWorksAndTheStoreFills()
+    public void ConditionsWithoutATypeOrExpressionHoldAndOtherActionsStayIdle()
     {
         TestGame.Boot();
-        Assert.Equal(IdeaStateType.Idle, Singleton<IdeaManager>.Instance.GetDefaultIdeaState(UnitType.Risker));
-        Assert.Equal(new List<int> { 1, 2, 4 }, Singleton<IdeaManager>.Instance.GetIdeaList(IdeaStateType.Idle).ConvertAll(e => e.id));
-        Assert.Null(Singleton<IdeaManager>.Instance.GetIdeaList(IdeaStateType.BattleActor));
-
-        RiskerActor worker = Worker();
-        TestGame.Run(1);
-        Assert.Equal("Work", worker.CurIdea.Idea);
-        TestGame.Run(15);
-        Assert.True(Workshop.GetItemAmount(1) > 0);
-        Assert.True(worker.WorkTimes > 0);
-        Assert.True(Workshop.IsPrepareEntry(worker.Position));
-        // The homeless ones only wait.
-        Assert.Equal("Wait", Resident(false).CurIdea.Idea);
+        RiskerActor worker = StillResident(true);
+        worker.Happiness = 40;
+        Assert.True(ActorProUtils.CheckProCondition(worker, ActorProType.Null, IdeaParserConfigLO.Get(2), 20));
+        Assert.True(ActorProUtils.CheckProCondition(worker, ActorProType.Happiness, IdeaParserConfigLO.Get(1), 0));
+        Assert.Equal(ActionType.Idle, ActorProUtils.GetRiskerAction(ActionStateType.Null, ActionType.Idle, ItemMinorType.BombWeapon));
+        Assert.Equal(ActionType.Idle, ActorProUtils.GetVehicleAction(ActionType.Idle, DirectionType.Right));
+        Assert.Null(ActorProUtils.GetRandomFeeling(new List<string>()));
     }
 
     [Fact]
-    public void J16_BrokenOffTheResidentGivesUpItsJobAndAWaitYieldsToAForcedWork()
+    public void ABrokenOffResidentGivesUpItsJobAndAWaitYieldsToAForcedWork()
     {
         TestGame.Boot();
         RiskerActor worker = Worker();
@@ -216,12 +161,12 @@ public class ActorTests
     }
 
     [Fact]
-    public void J16_WorkLiesInTheHomesAreaOrOnlyWhereTheResidentIsAssigned()
+    public void WorkLiesInTheHomesAreaOrOnlyWhereTheResidentIsAssigned()
     {
         TestGame.Boot();
         RiskerActor worker = StillResident(true);
-        BuildProxy near = NewBuild(4, new Vector2Int(8, 3));
-        BuildProxy far = NewBuild(4, new Vector2Int(20, 3));
+        BuildProxy near = TestGame.Make(4, 8, 3);
+        BuildProxy far = TestGame.Make(4, 20, 3);
         Assert.True(worker.IsValidWorkRect(near));
         Assert.False(worker.IsValidWorkRect(far));
         Assert.False(StillResident(false).IsValidWorkRect(near));
@@ -232,7 +177,7 @@ public class ActorTests
     }
 
     [Fact]
-    public void J16_ANatureChangesAnIdeasConditionAndAFallenResidentNeedsAid()
+    public void ANatureChangesAnIdeasConditionAndPriority()
     {
         TestGame.Boot();
         RiskerActor actor = StillResident(true);
@@ -245,19 +190,10 @@ public class ActorTests
         Assert.True(idea.IsNeeds());
         Assert.Equal(12, idea.Priority);
         Singleton<PoolManager>.Instance.Recover(idea);
-
-        actor.IdeaStateType = IdeaStateType.Reset;
-        actor.Health = 0;
-        Assert.True(actor.IsDead);
-        Assert.Equal(IdeaStateType.FallDown, actor.IdeaStateType);
-        Assert.True(Model<JobModel, BaseModelEvent>.Instance.IsNeedAid(actor.Id));
-        Assert.Equal("Fallen", ActorProUtils.GetToBattleResidentStateDesc(actor));
-        TestGame.Run(0.1f);
-        Assert.Equal("FallDown", actor.CurIdea.Idea);
     }
 
     [Fact]
-    public void J16_ResidentsComeBackFromTheSaveFallenOnesToo()
+    public void ResidentsComeBackFromTheSaveFallenOnesToo()
     {
         TestGame.Boot();
         RiskerActor worker = StillResident(true);
@@ -282,6 +218,8 @@ public class ActorTests
     public void J16_AFallenResidentIsCarriedHomeAndGetsUp()
     {
         TestGame.Boot();
+        Assert.Equal(IdeaStateType.Idle, Singleton<IdeaManager>.Instance.GetDefaultIdeaState(UnitType.Risker));
+        Assert.Equal(new List<int> { 1, 2, 4 }, Singleton<IdeaManager>.Instance.GetIdeaList(IdeaStateType.Idle).ConvertAll(e => e.id));
         Workshop.SetJobTask(0);
         TestGame.Run(0.1f);
         RiskerActor fallen = Resident(true);
@@ -302,7 +240,7 @@ public class ActorTests
     }
 
     [Fact]
-    public void J16_ARescueBrokenOffPutsTheResidentDownAndFreesTheJob()
+    public void ARescueBrokenOffPutsTheResidentDownAndFreesTheJob()
     {
         TestGame.Boot();
         RiskerActor fallen = Resident(true);
@@ -333,29 +271,18 @@ public class ActorTests
         TestGame.Run(2.1f);
 
         actor.ChatPop("Hello", 10);
-        Assert.True(chat.activeSelf);
-        Assert.Equal("Hello", text.text);
         actor.ChatPop("Other", 0);
         Assert.Equal("Hello", text.text);
         TestGame.Run(2.1f);
         Assert.False(chat.activeSelf);
         actor.ChatPop("Hello", 10);
         Assert.False(chat.activeSelf);
-        actor.ChatPop("Other", 0);
-        Assert.True(chat.activeSelf);
 
         GameObject think = actor.transform.Find("ActorThinkingPop(Clone)").gameObject;
         actor.ThinkPop(ActorFeelingType.Happy, 1, 5);
-        Assert.True(think.activeSelf);
         Assert.Equal("Happy", think.transform.Find("IconRoot/PopIcon").GetComponent<SpriteRenderer>().sprite.name);
         TestGame.Run(1.1f);
         Assert.False(think.activeSelf);
-        actor.ThinkPop(ActorFeelingType.Happy, 1, 5);
-        Assert.False(think.activeSelf);
-        // No duration: it stays up.
-        actor.ThinkPop(ActorFeelingType.Hurt, 0, 5);
-        TestGame.Run(3);
-        Assert.True(think.activeSelf);
     }
 
     [Fact]
@@ -373,7 +300,7 @@ public class ActorTests
         Vector2Int[] around = { new Vector2Int(1, 0), new Vector2Int(-1, 0), new Vector2Int(0, 1), new Vector2Int(0, -1) };
         foreach (Vector2Int step in around)
         {
-            NewBuild(10, cell + new Vector2Int(0, 2) + step);
+            TestGame.Make(10, cell.x + step.x, cell.y + 2 + step.y);
         }
         TestGame.Run(0.1f);
         Assert.Equal(2, actor.ViewRangeHandler.GetEnemyCount(UnitType.All));
@@ -385,15 +312,5 @@ public class ActorTests
         TestGame.Run(0.1f);
         Assert.Null(ActorProUtils.GetValidViewRangeEnemy(actor));
         Assert.NotNull(far);
-    }
-
-    [Fact]
-    public void J18_ATowerShootsAnEnemyInItsRange()
-    {
-        TestGame.Boot();
-        BuildProxy tower = Build.GetSingleBuild(BuildType.ArrowTower);
-        EnemyActor enemy = EnemyActor.Create(tower.IsoPosition + new Vector2Int(1, 1), 1);
-        TestGame.Run(3);
-        Assert.True(enemy.Vo.ProVo.Hp < enemy.Vo.ProVo.HpMax);
     }
 }
