@@ -27,9 +27,10 @@ public class AStarPlayer : MonoBehaviour
             Vector2Int pos = Singleton<MapManager>.Instance.GetIsoPositionFromMousePosition(Input.mousePosition);
 
             //寻路
-            m_Path = Singleton<MapManager>.Instance.FindPath(transform.position, pos, true, true);
-            if(m_Path != null)
+            List<Vector3> path = Singleton<MapManager>.Instance.FindPath(transform.position, pos, true, true);
+            if(path != null)
             {
+                m_Path = path;
                 m_DrawPath = m_Path;
                 m_Progress = 0;
 

@@ -362,7 +362,6 @@ public class ActorProUtils
     /// </summary>
     public static List<RiskerVo> GetValidBattleActorList()
     {
-        // Null results from GetRiskerVo are added here as well, unlike in GetValidWorkerList.
         List<RiskerVo> res = new List<RiskerVo>();
         var allResList = Model<RiskerModel, RiskerModelEvent>.Instance.GetResidentList();
         if (allResList != null && allResList.Count > 0)
@@ -370,7 +369,10 @@ public class ActorProUtils
             for (int i = 0; i < allResList.Count; i++)
             {
                 var vo = Model<RiskerModel, RiskerModelEvent>.Instance.GetRiskerVo(allResList[i]);
-                res.Add(vo);
+                if (vo != null)
+                {
+                    res.Add(vo);
+                }
             }
         }
         return SortResidentList(res, m_CheckValidToBattleFunc);
@@ -530,7 +532,10 @@ public class ActorProUtils
                     ret += split;
                 }
                 IActor vo = Singleton<MapManager>.Instance.GetUnit<IActor>(actors[i]);
-                ret += vo.Name;
+                if (vo != null)
+                {
+                    ret += vo.Name;
+                }
             }
             return ret;
         }

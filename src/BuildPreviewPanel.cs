@@ -89,7 +89,7 @@ public class BuildPreviewPanel : Panel
         {
             this.m_Toggle.Clear();
 
-            if (args != null)
+            if (args != null && args.Length > 0)
             {
                 this.m_PageType = (BuildPageType)args[0];
             }
@@ -117,8 +117,12 @@ public class BuildPreviewPanel : Panel
 
     private void ToggleSelectHandler(BuildPageTypeToggleItemSubPanel item)
     {
-        // Clears the new-build markers of the category being left before switching.
-        this.RemoveNewBuildTip(this.m_PageType);
+        // Clears the new-build markers of the category being left before switching; opening the
+        // panel selects the category it shows, so nothing is left then.
+        if (item.PageType != this.m_PageType)
+        {
+            this.RemoveNewBuildTip(this.m_PageType);
+        }
         this.RefreshPageType(item.PageType);
     }
 

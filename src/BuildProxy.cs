@@ -115,8 +115,8 @@ public class BuildProxy : MonoBehaviourEventListener<BuildUpdateType>, IComparab
         if (defaultBuild != null)
         {
             Direction = defaultBuild.Direction;
-            IsoPosition = new Vector2Int(defaultBuild.IsoPosition.x, defaultBuild.IsoPosition.y);
             UpdateSize(defaultBuild.Size.x, defaultBuild.Size.y);
+            IsoPosition = new Vector2Int(defaultBuild.IsoPosition.x, defaultBuild.IsoPosition.y);
         }
     }
 
@@ -127,7 +127,6 @@ public class BuildProxy : MonoBehaviourEventListener<BuildUpdateType>, IComparab
         // old config is still in place.
         RemoveTipEventListener();
         m_Vo = vo;
-        IsoPosition = vo.IsoPosition;
         // The config is looked up again only when the base id changes. A pooled instance reused
         // for the same building type keeps its config.
         if (m_Lo == null || m_Lo.id != vo.BaseId)
@@ -158,6 +157,8 @@ public class BuildProxy : MonoBehaviourEventListener<BuildUpdateType>, IComparab
         m_Skin.SortLayerName = "GameMap";
         Direction = vo.Direction;
         UpdateSize(m_Lo.Width, m_Lo.Height);
+        // Placed once the size and the new skin are in, so the depth and the rule tile use them.
+        IsoPosition = vo.IsoPosition;
         UpdateOccupationRect();
         UpdateValidState();
         AddTipEventListener();
@@ -265,7 +266,7 @@ public class BuildProxy : MonoBehaviourEventListener<BuildUpdateType>, IComparab
         get
         {
             if (m_ColliderHandler != null) return m_ColliderHandler.Position;
-            return Vector3.one;
+            return transform.localPosition;
         }
         set
         {
@@ -285,7 +286,7 @@ public class BuildProxy : MonoBehaviourEventListener<BuildUpdateType>, IComparab
         get
         {
             if (m_ColliderHandler != null) return m_ColliderHandler.Rotation;
-            return Vector3.one;
+            return transform.eulerAngles;
         }
         set
         {
@@ -314,11 +315,8 @@ public class BuildProxy : MonoBehaviourEventListener<BuildUpdateType>, IComparab
 
     private void UpdateSize(int width, int height)
     {
-        if (m_Lo != null)
-        {
-            m_Size.x = width;
-            m_Size.y = height;
-        }
+        m_Size.x = width;
+        m_Size.y = height;
     }
     public void UpdateValidState()
     {
@@ -336,7 +334,8 @@ public class BuildProxy : MonoBehaviourEventListener<BuildUpdateType>, IComparab
         }
         // 如果 MapModel 中没有相关配置 则不显示
         MapTile tileLo = Model<MapModel, MapModelEventType>.Instance.GetTile(IsoPosition.x, IsoPosition.y);
-        switch (tileLo.PartType)
+        PartType partType = tileLo != null ? tileLo.PartType : PartType.Unknown;
+        switch (partType)
         {
             case PartType.Race:
                 m_Skin.OverlayColor = Color.white;
@@ -345,9 +344,9 @@ public class BuildProxy : MonoBehaviourEventListener<BuildUpdateType>, IComparab
                 m_Skin.OverlayColor = MapType.LockBuildColor;
                 break;
         }
-        // A tile whose part type is Unknown hides the building completely and makes it invalid.
-        // Later checks then never run.
-        if (tileLo.PartType == PartType.Unknown)
+        // A missing tile or one whose part type is Unknown hides the building completely and
+        // makes it invalid. Later checks then never run.
+        if (partType == PartType.Unknown)
         {
             m_IsValid = false;
             gameObject.SetActive(false);
@@ -361,7 +360,8 @@ public class BuildProxy : MonoBehaviourEventListener<BuildUpdateType>, IComparab
         if (!m_Lo.IsConnectRoad)
         {
             m_IsValid = true;
-            m_DisableGo.SetActive(false);
+            if (m_DisableGo != null)
+                m_DisableGo.SetActive(false);
             return;
         }
         bool hasRoad = false;
@@ -1277,10 +1277,6 @@ public class BuildProxy : MonoBehaviourEventListener<BuildUpdateType>, IComparab
             return;
         }
         m_RelationHomeList.Clear();
-        if (homes == null || homes.Count <= 0)
-        {
-            return;
-        }
         int affectSize = Model<BuildModel, BuildModelEventType>.Instance.GetHomeAffectSize();
         // The work rectangle spans the home affect size on each side and is clamped at 0. The +1
         // makes it inclusive. For example, size 3 at (10,10) gives (7,7,7,7), which covers 7 to
@@ -1290,7 +1286,7 @@ public class BuildProxy : MonoBehaviourEventListener<BuildUpdateType>, IComparab
         int areaX = affectSize * 2;
         int areaY = affectSize * 2;
         m_WorkRect = VectorUtils.UpdateRect(m_WorkRect, posX, posY, areaX + 1, areaY + 1);
-        for (int i = 0, iMax = homes.Count; i < iMax; i++)
+        for (int i = 0, iMax = homes != null ? homes.Count : 0; i < iMax; i++)
         {
             BuildProxy obs = homes[i];
             if (m_WorkRect.Contains(obs.IsoPosition))
@@ -2201,6 +2197,8 @@ public class BuildProxy : MonoBehaviourEventListener<BuildUpdateType>, IComparab
         // Both overlays are switched off so their shared renderers go back to the cache transform.
         IsShowAffectArea = false;
         IsShowAttackArea = false;
+        Model<BuildModel, BuildModelEventType>.Instance.RecoverSelectRender(m_SelectRender);
+        m_SelectRender = null;
         m_IsSelect = false;
         IsRescued = false;
         // Only this component is destroyed. The GameObject itself stays, inactive.

@@ -17,6 +17,7 @@ public class DismantleManager : Singleton<DismantleManager>, IInputHandler
 
     private BuildProxy m_DraggingProxy;
     private Vector2Int m_ReleaseDragCenterPosition;
+    private Vector2Int m_DragStartIsoPosition;
 
     private Vector2Int m_CurMoveIsoPosition;
     private static readonly Color SelectColor = Color.red;
@@ -358,7 +359,8 @@ public class DismantleManager : Singleton<DismantleManager>, IInputHandler
     {
         var isoPos = MapManager.Instance.GetIsoPositionFromMousePosition(Input.mousePosition);
 
-        if (m_DraggingProxy.IsoPosition.Equals(isoPos))
+        // A drag that ends off the cell it started on only drops the marker there.
+        if (m_DraggingProxy.IsoPosition.Equals(isoPos) && (!m_IsDragging || m_DragStartIsoPosition.Equals(isoPos)))
         {
             Dismantle();
             m_IsDragging = false;
@@ -367,7 +369,7 @@ public class DismantleManager : Singleton<DismantleManager>, IInputHandler
 
         if (m_LastSelectBuild != null)
         {
-            if (m_LastSelectBuild.Lo.IsDismantle)
+            if (m_LastSelectBuild.Lo.IsDismantle && !m_LastSelectBuild.IsDismantling)
             {
                 m_LastSelectBuild.UpdateValidState();
                 m_LastSelectBuild = null;
@@ -385,7 +387,7 @@ public class DismantleManager : Singleton<DismantleManager>, IInputHandler
         m_LastSelectBuild = Model<BuildModel, BuildModelEventType>.Instance.GetBuild(isoPos);
         if (m_LastSelectBuild != null)
         {
-            if (m_LastSelectBuild.Lo.IsDismantle)
+            if (m_LastSelectBuild.Lo.IsDismantle && !m_LastSelectBuild.IsDismantling)
             {
                 m_LastSelectBuild.OverlayColor = SelectColor;
             }
@@ -428,6 +430,7 @@ public class DismantleManager : Singleton<DismantleManager>, IInputHandler
         {
             m_DragMode = InputBuildDragMode.Mouse;
             m_IsDragging = true;
+            m_DragStartIsoPosition = isoPos;
         }
     }
 

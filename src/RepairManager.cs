@@ -16,6 +16,7 @@ public class RepairManager : Singleton<RepairManager>, IInputHandler
 
     private BuildProxy m_DraggingProxy;
     private Vector2Int m_ReleaseDragCenterPosition;
+    private Vector2Int m_DragStartIsoPosition;
 
     private Vector2Int m_CurMoveIsoPosition;
     private static readonly Color SelectColor = Color.yellow;
@@ -279,7 +280,8 @@ public class RepairManager : Singleton<RepairManager>, IInputHandler
     {
         var isoPos = MapManager.Instance.GetIsoPositionFromMousePosition(Input.mousePosition);
 
-        if (m_DraggingProxy.IsoPosition.Equals(isoPos))
+        // A drag that ends off the cell it started on only drops the marker there.
+        if (m_DraggingProxy.IsoPosition.Equals(isoPos) && (!m_IsDragging || m_DragStartIsoPosition.Equals(isoPos)))
         {
             Repair();
             m_IsDragging = false;
@@ -340,6 +342,7 @@ public class RepairManager : Singleton<RepairManager>, IInputHandler
         {
             m_DragMode = InputBuildDragMode.Mouse;
             m_IsDragging = true;
+            m_DragStartIsoPosition = isoPos;
         }
     }
 

@@ -52,7 +52,7 @@ public class ScreenMaskerPanel : Panel
         base.Open(arg);
 
         bool noDelay = false;
-        if(arg != null)
+        if(arg != null && arg.Length > 0)
         {
             // A first argument of true skips the delay and starts the spinner now.
             noDelay = (bool)arg[0];

@@ -47,10 +47,12 @@ public class TooltipPanel : Panel
     {
         base.Open(args);
 
-        // With no argument the last text is kept, so reopening shows the previous tip.
+        // With no argument the last text is kept, so reopening shows the previous tip; a new text
+        // shows even after the tip was hidden.
         if (args != null && args.Length > 0)
         {
             this.m_Info = (string)args[0];
+            this.m_Visible = true;
         }
 
         if (string.IsNullOrEmpty(this.m_Info))

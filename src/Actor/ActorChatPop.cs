@@ -156,7 +156,7 @@ namespace Actor
             ClearDelayTime();
             m_ChatLogs.Clear();
             m_Offset = Vector3.zero;
-            m_Visible = false;
+            Visible = false;
             m_Parent = null;
         }
     }

@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using Common;
 
@@ -221,8 +222,8 @@ namespace Actor
         }
 
         /// <summary>
-        /// int.Parse and float.Parse use the current culture, so the separator in the settings
-        /// content depends on the machine locale.
+        /// Decimals in the settings content are read with the invariant culture, so they are
+        /// written with a point whatever the machine's locale.
         /// </summary>
         int GetIntValue(string key)
         {
@@ -233,7 +234,7 @@ namespace Actor
         float GetFloatValue(string key)
         {
             GameSettingLO lo = GameSettingLO.Get(key);
-            return float.Parse(lo.Content);
+            return float.Parse(lo.Content, CultureInfo.InvariantCulture);
         }
 
         public int BaseHappiness

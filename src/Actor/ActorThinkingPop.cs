@@ -161,7 +161,7 @@ namespace Actor
             ClearDelayTime();
             m_ThinkLogs.Clear();
             m_Offset = Vector3.zero;
-            m_Visible = false;
+            Visible = false;
             m_Parent = null;
         }
     }

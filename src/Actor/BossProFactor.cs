@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using Common;
 
@@ -81,7 +82,7 @@ namespace Actor
         float GetValue(string key)
         {
             GameSettingLO lo = GameSettingLO.Get(key);
-            return float.Parse(lo.Content);
+            return float.Parse(lo.Content, CultureInfo.InvariantCulture);
         }
 
         public float GetBaseHp()

@@ -1,3 +1,5 @@
+using System.Globalization;
+
 /// <summary>
 /// What the job parsers share: one worker at a time, only the building's bound workers when it
 /// has any, and the job cache entry while the job can be taken.
@@ -120,6 +122,6 @@ public abstract class BaseJobParser : IJobParser
     protected void StartCoolTime(string settingKey)
     {
         float now = Singleton<TimerHeap>.Instance.Timestamp;
-        m_Build.SetCoolTime(now, now + float.Parse(Common.GameSettingLO.Get(settingKey).Content));
+        m_Build.SetCoolTime(now, now + float.Parse(Common.GameSettingLO.Get(settingKey).Content, CultureInfo.InvariantCulture));
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// The player's game mode, cost logs and day clock: a game day passes every User_DayTime seconds
@@ -31,7 +32,7 @@ public class UserModel : Model<UserModel, UserModelEventType>, ILateUpdate, IMon
             m_Vo = new UserVo();
             m_Vo.GameMode = int.Parse(Common.GameSettingLO.Get("User_GameMode").Content);
         }
-        m_DayLength = float.Parse(Common.GameSettingLO.Get("User_DayTime").Content);
+        m_DayLength = float.Parse(Common.GameSettingLO.Get("User_DayTime").Content, CultureInfo.InvariantCulture);
         Singleton<UpdateManager>.Instance.AddHandler(this);
     }
 

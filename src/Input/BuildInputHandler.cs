@@ -13,6 +13,7 @@ public abstract class BuildInputHandler<T> : Singleton<T>, IInputHandler where T
     private Vector2Int m_LastMoveIsoPosition;
     private Vector2Int m_CurMoveIsoPosition;
     private Vector2Int m_ReleaseDragCenterPosition;
+    private Vector2Int m_DragStartIsoPosition;
 
     private InputBuildDragMode m_DragMode;
     private bool m_IsDragging;
@@ -278,7 +279,9 @@ public abstract class BuildInputHandler<T> : Singleton<T>, IInputHandler where T
     public void OnMouseLeftUp()
     {
         var isoPos = MapManager.Instance.GetIsoPositionFromMousePosition(Input.mousePosition);
-        if (m_DraggingProxy.IsoPosition.Equals(isoPos) && m_DraggingProxy.gameObject.activeSelf)
+        // A drag that ends off the cell it started on only drops the preview there.
+        if (m_DraggingProxy.IsoPosition.Equals(isoPos) && m_DraggingProxy.gameObject.activeSelf
+            && (!m_IsDragging || m_DragStartIsoPosition.Equals(isoPos)))
         {
             m_IsDragging = false;
             Commit();
@@ -312,6 +315,7 @@ public abstract class BuildInputHandler<T> : Singleton<T>, IInputHandler where T
         {
             m_DragMode = InputBuildDragMode.Mouse;
             m_IsDragging = true;
+            m_DragStartIsoPosition = isoPos;
         }
     }
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using Actor;
 using TMPro;
 using UnityEngine;
@@ -56,7 +57,17 @@ public class ActorTests
     [Fact]
     public void J13_StatsComeFromLevelAbilitiesEquipmentRankNatureAndBuffs()
     {
-        TestGame.Boot();
+        // Started where the locale writes decimals with a comma, the settings read the same.
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            TestGame.Boot();
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
         RiskerActor actor = StillResident(true);
         RiskerVo vo = Risker.GetRiskerVo(actor.Id);
         vo.Level = 3;

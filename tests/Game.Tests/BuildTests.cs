@@ -241,6 +241,12 @@ public class BuildTests
         Builds.RemoveBuild(home.Id);
         Assert.False(workshop.HasValidWorker());
         Assert.True(warning.activeSelf);
+
+        // A produce building made while no home stands links the homes built later.
+        Builds.RemoveBuild(Builds.GetSingleBuild(BuildType.Home).Id);
+        BuildProxy tailor = TestGame.Make(4, 5, 6);
+        TestGame.Make(2, 6, 7);
+        Assert.True(tailor.HasValidWorker());
     }
 
     [Fact]

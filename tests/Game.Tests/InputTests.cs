@@ -53,7 +53,12 @@ public class InputTests
         Assert.Equal(InputType.BuildPreview, Mode);
         Assert.True(Singleton<UpdateManager>.Instance.IsPause);
 
-        Act(6, 6);
+        // Dragged from the screen centre and dropped, the preview stays there unbuilt; a click on
+        // it builds.
+        TestGame.DragCell(4, 3, 6, 6);
+        TestGame.Run(0.2f);
+        Assert.Null(At(6, 6));
+        TestGame.ClickCell(6, 6);
         Assert.Equal(2, At(6, 6).Lo.id);
         Assert.Equal(gold - Builds.GetBuildCost(2, 1), Wallet.Gold);
         Assert.Equal(InputType.Common, Mode);
@@ -120,7 +125,13 @@ public class InputTests
         TestGame.Boot();
         int gold = Wallet.Gold;
         Singleton<DismantleManager>.Instance.StartDismantle();
-        Act(7, 3);
+        TestGame.Run(0.1f);
+        // The marker, dragged from the Station's cell and dropped on the Home, stays there and
+        // dismantles nothing; a click on it does.
+        TestGame.DragCell(4, 3, 7, 3);
+        TestGame.Run(0.2f);
+        Assert.Equal(gold, Wallet.Gold);
+        TestGame.ClickCell(7, 3);
         Assert.Equal("Home will be dismantled in 5 seconds.", Pop());
         Assert.Equal(gold - Builds.GetDismantleBuildCost(), Wallet.Gold);
 
@@ -138,7 +149,11 @@ public class InputTests
         BuildProxy home = At(7, 3);
         home.ProVo.Hp = 40;
         Singleton<RepairManager>.Instance.StartRepair();
-        Act(7, 3);
+        TestGame.Run(0.1f);
+        // Dropped on the Home after a drag, the marker repairs nothing; a click on it repairs.
+        TestGame.DragCell(4, 3, 7, 3);
+        Assert.Equal(40, home.ProVo.Hp);
+        TestGame.ClickCell(7, 3);
         Assert.Equal(home.ProVo.HpMax, home.ProVo.Hp);
         Assert.Equal(gold - Builds.GetRepairCost(1), Wallet.Gold);
     }

@@ -74,17 +74,36 @@ public static class TestGame
     }
 
     /// <summary>
-    /// A click with mouse button B (0 left, 1 right) on the centre of a map cell, at the pixel where
-    /// the camera shows it.
+    /// Moves the mouse to the centre of a map cell, at the pixel where the camera shows it.
     /// </summary>
-    public static void ClickCell(int x, int y, int button = 0)
+    public static void MouseOnCell(int x, int y)
     {
         Vector3 world = Singleton<MapManager>.Instance.GetWorldPosition(new Vector2Int(x, y));
         Vector3 camera = Camera.main.transform.position;
         float pixels = Screen.height * 0.5f / Singleton<CameraManager>.Instance.Zoom;
         Mouse(Screen.width * 0.5f + (world.x - camera.x) * pixels, Screen.height * 0.5f + (world.y - camera.y) * pixels);
+    }
+
+    /// <summary>
+    /// A click with mouse button B (0 left, 1 right) on the centre of a map cell.
+    /// </summary>
+    public static void ClickCell(int x, int y, int button = 0)
+    {
+        MouseOnCell(x, y);
         Press(button);
         Release(button);
+    }
+
+    /// <summary>
+    /// A left press on one cell, the mouse held on another for a frame, then released there.
+    /// </summary>
+    public static void DragCell(int fromX, int fromY, int toX, int toY)
+    {
+        MouseOnCell(fromX, fromY);
+        Press(0);
+        MouseOnCell(toX, toY);
+        StandIn.Tick(Frame);
+        Release(0);
     }
 
     /// <summary>

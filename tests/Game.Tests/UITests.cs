@@ -111,8 +111,12 @@ public class UITests
         Assert.False(IsPause);
         Assert.False(Model<TipModel, TipModelEventType>.Instance.HasNewBuildTip(13));
 
+        // Reopened on its category, the menu shows the tip of an entry unlocked while it was shut.
+        Research = 100;
+        Builds.UnlockBuild(14);
         TestGame.Click("UIRoot/Menu/BottomMenuPanel/BuildBtn");
         Assert.Equal("Arrow Tower", TextOf(Build + "ScrollView/BuildItem[3]/BuildNameText"));
+        Assert.True(Active(Build + "ScrollView/BuildItem[5]/NewBuildTip"));
     }
 
     [Fact]
@@ -240,9 +244,11 @@ public class UITests
 
         UI.Close(typeof(TestPopPanel2));
         Assert.False(Active("UIRoot/Pop/TooltipPanel/ToolTip"));
-        // Hidden, it stays hidden when reopened without a text.
+        // Hidden, it stays hidden when reopened without a text, and shows again with a new one.
         UI.Open(typeof(TooltipPanel), LayerType.Pop);
         Assert.False(Active("UIRoot/Pop/TooltipPanel/ToolTip"));
+        UI.Open(typeof(TooltipPanel), LayerType.Pop, "second");
+        Assert.True(Active("UIRoot/Pop/TooltipPanel/ToolTip"));
     }
 
     [Fact]
