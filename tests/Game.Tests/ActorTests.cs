@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J13 to J18: residents' stats, texts, choices, ideas, bubbles and the enemies they see.
+/// Residents' stats, texts, choices, ideas, bubbles and the enemies they see.
 /// </summary>
 public class ActorTests
 {
@@ -55,7 +55,7 @@ public class ActorTests
     }
 
     [Fact]
-    public void J13_StatsComeFromLevelAbilitiesEquipmentRankNatureAndBuffs()
+    public void StatsComeFromLevelAbilitiesEquipmentRankNatureAndBuffs()
     {
         // Started where the locale writes decimals with a comma, the settings read the same.
         CultureInfo culture = CultureInfo.CurrentCulture;
@@ -87,7 +87,7 @@ public class ActorTests
     }
 
     [Fact]
-    public void J14_TipsAndDescriptionsReadTheResident()
+    public void TipsAndDescriptionsReadTheResident()
     {
         TestGame.Boot();
         RiskerActor worker = StillResident(true);
@@ -115,7 +115,7 @@ public class ActorTests
     }
 
     [Fact]
-    public void J15_ListsConditionsAndActions()
+    public void ListsConditionsAndActions()
     {
         TestGame.Boot();
         RiskerActor worker = StillResident(true);
@@ -226,7 +226,7 @@ public class ActorTests
     }
 
     [Fact]
-    public void J16_AFallenResidentIsCarriedHomeAndGetsUp()
+    public void AFallenResidentIsCarriedHomeAndGetsUp()
     {
         TestGame.Boot();
         Assert.Equal(IdeaStateType.Idle, Singleton<IdeaManager>.Instance.GetDefaultIdeaState(UnitType.Risker));
@@ -273,7 +273,7 @@ public class ActorTests
     }
 
     [Fact]
-    public void J17_BubblesShowOneAtATimeHideAndCoolDown()
+    public void BubblesShowOneAtATimeHideAndCoolDown()
     {
         TestGame.Boot();
         RiskerActor actor = StillResident(false);
@@ -297,7 +297,7 @@ public class ActorTests
     }
 
     [Fact]
-    public void J18_TheNearestReachableLivingEnemyInSightIsFound()
+    public void TheNearestReachableLivingEnemyInSightIsFound()
     {
         TestGame.Boot();
         RiskerActor actor = StillResident(false);

@@ -3,8 +3,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J10 to J12: the buildings' economy, a building's life and the jobs, on the started game (a new
-/// game holds the Station, a Home with a resident, a Workshop and an Arrow Tower).
+/// The buildings' economy, a building's life and the jobs, on the started game (a new game holds
+/// the Station, a Home with a resident, a Workshop and an Arrow Tower).
 /// </summary>
 public class BuildTests
 {
@@ -28,7 +28,7 @@ public class BuildTests
     }
 
     [Fact]
-    public void J10_ResearchUnlocksOnceAndADayChargesUpkeep()
+    public void ResearchUnlocksOnceAndADayChargesUpkeep()
     {
         TestGame.Boot();
         // The Hotel costs 50 research points; a new game has 40.
@@ -50,7 +50,7 @@ public class BuildTests
     }
 
     [Fact]
-    public void J11_ATowerShootsAnEnemyInRangeAndLosingTheStationEndsTheGame()
+    public void ATowerShootsAnEnemyInRangeAndLosingTheStationEndsTheGame()
     {
         TestGame.Boot();
         BuildProxy tower = Builds.GetSingleBuild(BuildType.ArrowTower);
@@ -71,7 +71,7 @@ public class BuildTests
     }
 
     [Fact]
-    public void J12_ResidentsWorkTheProduceLineUntilTheStoreIsFull()
+    public void ResidentsWorkTheProduceLineUntilTheStoreIsFull()
     {
         TestGame.Boot();
         BuildProxy workshop = Builds.GetSingleBuild(BuildType.Research);

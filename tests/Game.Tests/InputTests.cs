@@ -3,9 +3,9 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// J3 to J9: the input modes, driven by mouse clicks on the map of the started game (a new game
-/// holds the 2x2 Station at (4,3), a Home at (7,3) with a resident, a Workshop at (3,5) and an
-/// Arrow Tower at (9,4); roads run along x = 2 and y = 2; the camera centres the Station's cell).
+/// The input modes, driven by mouse clicks on the map of the started game (a new game holds the
+/// 2x2 Station at (4,3), a Home at (7,3) with a resident, a Workshop at (3,5) and an Arrow Tower at
+/// (9,4); roads run along x = 2 and y = 2; the camera centres the Station's cell).
 /// </summary>
 public class InputTests
 {
@@ -45,7 +45,7 @@ public class InputTests
     }
 
     [Fact]
-    public void J3_PlacingAStructurePaysItsCostAndCreatesIt()
+    public void PlacingAStructurePaysItsCostAndCreatesIt()
     {
         TestGame.Boot();
         int gold = Wallet.Gold;
@@ -66,7 +66,7 @@ public class InputTests
     }
 
     [Fact]
-    public void J4_RoadModeLaysPaidRoadUntilARightClick()
+    public void RoadModeLaysPaidRoadUntilARightClick()
     {
         TestGame.Boot();
         int gold = Wallet.Gold;
@@ -84,7 +84,7 @@ public class InputTests
     }
 
     [Fact]
-    public void J5_WallModePlacesWallsWhoseSpritesFollowTheirNeighbours()
+    public void WallModePlacesWallsWhoseSpritesFollowTheirNeighbours()
     {
         TestGame.Boot();
         Singleton<BuildPreviewManager>.Instance.PreviewBuild(10);
@@ -101,7 +101,7 @@ public class InputTests
     }
 
     [Fact]
-    public void J6_MovingABuildingPaysAndKeepsItsResident()
+    public void MovingABuildingPaysAndKeepsItsResident()
     {
         TestGame.Boot();
         int gold = Wallet.Gold;
@@ -120,7 +120,7 @@ public class InputTests
     }
 
     [Fact]
-    public void J7_DismantleModeRemovesTheBuildingAfterItsCountdown()
+    public void DismantleModeRemovesTheBuildingAfterItsCountdown()
     {
         TestGame.Boot();
         int gold = Wallet.Gold;
@@ -142,7 +142,7 @@ public class InputTests
     }
 
     [Fact]
-    public void J8_RepairModeRestoresADamagedBuildingForItsLevelCost()
+    public void RepairModeRestoresADamagedBuildingForItsLevelCost()
     {
         TestGame.Boot();
         int gold = Wallet.Gold;
@@ -159,7 +159,7 @@ public class InputTests
     }
 
     [Fact]
-    public void J9_AClickSelectsABuildingAndAClickElsewhereBringsTheBuildMenuBack()
+    public void AClickSelectsABuildingAndAClickElsewhereBringsTheBuildMenuBack()
     {
         TestGame.Boot();
         TestGame.ClickCell(7, 3);

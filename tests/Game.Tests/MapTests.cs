@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J23 and the map side of J11: the map's cells, paths, units and camera.
+/// The map's cells, paths, units and camera, the debug mover and a building's roads.
 /// </summary>
 public class MapTests
 {
@@ -23,7 +23,7 @@ public class MapTests
     }
 
     [Fact]
-    public void J23_DebugMoverWalksToTheClickedRoadAndIgnoresABlockedCell()
+    public void DebugMoverWalksToTheClickedRoadAndIgnoresABlockedCell()
     {
         TestGame.Boot();
         AStarPlayer player = new GameObject("AStarPlayer").AddComponent<AStarPlayer>();

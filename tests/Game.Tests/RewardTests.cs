@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J19: reward lists of gold, gems, research and items on the started game.
+/// Reward lists of gold, gems, research and items on the started game.
 /// </summary>
 public class RewardTests
 {
@@ -33,7 +33,7 @@ public class RewardTests
     }
 
     [Fact]
-    public void J19_ListsMergePayAndCreditWithBuffAndGameModeRate()
+    public void ListsMergePayAndCreditWithBuffAndGameModeRate()
     {
         BootWithBuffs("{\"PlayerGold\": 0.2, \"PlayerResearch\": 0.5}");
         Dictionary<RewardType, float> rates = GameModeLO.Get(1).RewardRate;

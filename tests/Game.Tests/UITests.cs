@@ -4,8 +4,8 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// J1's screens, J2, J20, J21, J22: the loading screen, the build menu, the masks, the tooltip and
-/// the test panels, through UIManager as the started game uses it.
+/// The start's screens, the build menu, the loading screens and masks, the tooltip and the test
+/// panels, through UIManager as the started game uses it.
 /// </summary>
 public class UITests
 {
@@ -65,7 +65,7 @@ public class UITests
     }
 
     [Fact]
-    public void J1_LoadingFillsToFullThenClosesAndTheBuildBarOpens()
+    public void LoadingFillsToFullThenClosesAndTheBuildBarOpens()
     {
         TestGame.Boot();
 
@@ -79,7 +79,7 @@ public class UITests
     }
 
     [Fact]
-    public void J2_BuildMenuListsACategoryUnlocksAnEntryAndStartsPlacement()
+    public void BuildMenuListsACategoryUnlocksAnEntryAndStartsPlacement()
     {
         TestGame.Boot();
         TestGame.Click("UIRoot/Menu/BottomMenuPanel/BuildBtn");
@@ -164,7 +164,7 @@ public class UITests
     }
 
     [Fact]
-    public void J20_LoadingScreenMaskAndSpinnerMask()
+    public void LoadingScreenMaskAndSpinnerMask()
     {
         TestGame.Boot();
         Loading loading = new Loading();
@@ -217,7 +217,7 @@ public class UITests
     }
 
     [Fact]
-    public void J21_TooltipSitsOverTheMouseAndFlipsAtTheEdges()
+    public void TooltipSitsOverTheMouseAndFlipsAtTheEdges()
     {
         TestGame.Boot();
         // A 240x80 tip: centred, 40 + 60 above the mouse.
@@ -252,7 +252,7 @@ public class UITests
     }
 
     [Fact]
-    public void J22_TestPanelsOpenAndPop3ClosesOnItsMask()
+    public void TestPanelsOpenAndPop3ClosesOnItsMask()
     {
         TestGame.Boot();
         UI.Open(typeof(TestMenuPanel), LayerType.Menu);

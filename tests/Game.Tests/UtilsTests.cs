@@ -2,12 +2,12 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J24: the byte, colour, camera and GameObject utilities.
+/// The byte, colour, camera and GameObject utilities.
 /// </summary>
 public class UtilsTests
 {
     [Fact]
-    public void J24_Int32IsWrittenAndReadLittleEndian()
+    public void Int32IsWrittenAndReadLittleEndian()
     {
         byte[] bytes = new byte[6];
         Assert.Equal(4, ByteUtils.WriteInt32(bytes, 1, 0x12345678));
