@@ -886,7 +886,7 @@ public class BuildProxy : MonoBehaviourEventListener<BuildUpdateType>, IComparab
         }
     }
 
-    public Color SelectRenderOverlyColor
+    public Color SelectRenderOverlayColor
     {
         get
         {

@@ -41,7 +41,7 @@ public class EquipUtils
         {
             return null;
         }
-        string ret = QualityUtils.OverlyQualityColor(item.Lo.Name, item.Lo.Quality) + "\n";
+        string ret = QualityUtils.OverlayQualityColor(item.Lo.Name, item.Lo.Quality) + "\n";
         ret += LaMgr.GetLa("Common_LevelDesc") + ":Lv." + item.Lo.Level + "\n";
         if (item.Lo.Pro != null && item.Lo.Pro.Count > 0)
         {
@@ -63,7 +63,7 @@ public class EquipUtils
         {
             return null;
         }
-        string ret = QualityUtils.OverlyQualityColor(item.Name, item.Quality).ToString() + "\n";
+        string ret = QualityUtils.OverlayQualityColor(item.Name, item.Quality).ToString() + "\n";
         if (item.Pro != null && item.Pro.Count > 0)
         {
             var proList = GetEquipProDescList(item);

@@ -8,7 +8,7 @@ public static class QualityUtils
     /// <summary>
     /// Quality 1 is white, then green, blue, purple and orange; out of range qualities are clamped.
     /// </summary>
-    public static string OverlyQualityColor(string name, int quality)
+    public static string OverlayQualityColor(string name, int quality)
     {
         int index = System.Math.Clamp(quality - 1, 0, QualityColors.Length - 1);
         return ColorUtils.SetTextColor(name, QualityColors[index]);

@@ -159,7 +159,7 @@ public abstract class BuildInputHandler<T> : Singleton<T>, IInputHandler where T
 
     protected void UpdatePreviewColor()
     {
-        m_DraggingProxy.SelectRenderOverlyColor = CheckPlace() == null ? Color.green : Color.red;
+        m_DraggingProxy.SelectRenderOverlayColor = CheckPlace() == null ? Color.green : Color.red;
     }
 
     /// <summary>
