@@ -22,7 +22,7 @@ public class BuildPreviewPanel : Panel
     private BuildPageType m_PageType = BuildPageType.Base;
     /// <summary>
     /// Only these categories appear, and their order here sets the toggle order and the index used
-    /// by GetPagTag.
+    /// by GetPageTag.
     /// </summary>
     private List<BuildPageType> m_ValidPageTypes = new List<BuildPageType>()
     {
@@ -277,7 +277,7 @@ public class BuildPreviewPanel : Panel
     /// Returns the toggle object for a category, or null when it is not listed or the toggles are
     /// not yet created.
     /// </summary>
-    public GameObject GetPagTag(BuildPageType type)
+    public GameObject GetPageTag(BuildPageType type)
     {
         if (this.m_Toggle != null)
         {

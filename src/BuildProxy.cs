@@ -88,10 +88,10 @@ public class BuildProxy : MonoBehaviourEventListener<BuildUpdateType>, IComparab
             m_TipGo.SetActive(false);
         }
         ////--提示容器
-        Transform warningTifTsf = transform.Find("TipEmpty");
-        if (warningTifTsf != null)
+        Transform warningTipTsf = transform.Find("TipEmpty");
+        if (warningTipTsf != null)
         {
-            m_WarningTipGo = warningTifTsf.gameObject;
+            m_WarningTipGo = warningTipTsf.gameObject;
             m_WarningTipGo.SetActive(false);
         }
         if (m_WorkHandler == null)
