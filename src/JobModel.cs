@@ -67,7 +67,7 @@ public class JobModel : Model<JobModel, BaseModelEvent>
                     var instance = MapManager.Instance.GetUnit<IActor>(residents[i]);
                     if (null != instance)
                     {
-                        ((IEventListener<ActorProType>)instance).DispatchEvent(ActorProType.FallDown, null);
+                        instance.DispatchEvent(ActorProType.FallDown, null);
                     }
                 }
             }
@@ -135,7 +135,7 @@ public class JobModel : Model<JobModel, BaseModelEvent>
 
     public long TakeAidJob(long id)
     {
-        long taker = 0;
+        long victim = 0;
         var iter = m_AidRelationDic.GetEnumerator();
         while (iter.MoveNext())
         {
@@ -144,25 +144,25 @@ public class JobModel : Model<JobModel, BaseModelEvent>
             // one.
             if (0 >= pair.Value)
             {
-                taker = pair.Key;
+                victim = pair.Key;
                 break;
             }
         }
         iter.Dispose();
 
-        if (taker > 0)
+        if (victim > 0)
         {
-            var unit = MapManager.Instance.GetUnit(id);
-            var owner = MapManager.Instance.GetUnit(taker);
-            if (null != unit && null != owner)
+            var rescuer = MapManager.Instance.GetUnit(id);
+            var victimUnit = MapManager.Instance.GetUnit(victim);
+            if (null != rescuer && null != victimUnit)
             {
                 // The victim is reserved only when a path exists. Otherwise it stays unassigned
                 // and 0 is returned, the same as when no victim is waiting.
-                var path = MapManager.Instance.FindPath(unit.Position, owner.Position, true, true, true);
+                var path = MapManager.Instance.FindPath(rescuer.Position, victimUnit.Position, true, true, true);
                 if (null != path)
                 {
-                    m_AidRelationDic[taker] = id;
-                    return taker;
+                    m_AidRelationDic[victim] = id;
+                    return victim;
                 }
             }
         }
@@ -238,10 +238,10 @@ public class JobModel : Model<JobModel, BaseModelEvent>
             m_JobStore.Add(type, new List<BuildProxy>());
         }
 
-        var logs = m_JobStore[type];
-        if (!logs.Contains(proxy))
+        var builds = m_JobStore[type];
+        if (!builds.Contains(proxy))
         {
-            logs.Add(proxy);
+            builds.Add(proxy);
             // Changes to the job list make risker and visitor AI re-evaluate. Removal does not
             // trigger this.
             MapManager.Instance.UpdateActorAi(UnitType.Risker, UnitType.Visitor);
@@ -252,10 +252,10 @@ public class JobModel : Model<JobModel, BaseModelEvent>
     {
         if (m_JobStore.ContainsKey(type))
         {
-            var logs = m_JobStore[type];
-            if (logs.Contains(proxy))
+            var builds = m_JobStore[type];
+            if (builds.Contains(proxy))
             {
-                logs.Remove(proxy);
+                builds.Remove(proxy);
             }
         }
     }
@@ -287,27 +287,27 @@ public class JobModel : Model<JobModel, BaseModelEvent>
 
         if (m_JobStore.ContainsKey(type))
         {
-            var logs = m_JobStore[type];
-            if (logs.Count > 0)
+            var builds = m_JobStore[type];
+            if (builds.Count > 0)
             {
                 // Reused scratch list, so this method is not reentrant and the returned proxy must
                 // be taken before the next call.
                 m_TempBuilds.Clear();
 
-                var count = logs.Count;
+                var count = builds.Count;
                 for (int i = 0; i < count; i++)
                 {
-                    var log = logs[i];
+                    var build = builds[i];
 
                     //NOTE:只选出路径可达的job
-                    if (actor.IsValidWorkRect(log) && log.HasAnyValidJob(actor.Id))
+                    if (actor.IsValidWorkRect(build) && build.HasAnyValidJob(actor.Id))
                     {
                         // Manhattan distance on iso coordinates is measured from the resident's
                         // home, not their current position. It is stored on the proxy so that the
                         // Sort below, which relies on BuildProxy's comparison, can order by it.
-                        var distance = VectorUtils.Manhattan(log.IsoPosition, home.IsoPosition);
-                        log.PathDistance = distance;
-                        m_TempBuilds.Add(log);
+                        var distance = VectorUtils.Manhattan(build.IsoPosition, home.IsoPosition);
+                        build.PathDistance = distance;
+                        m_TempBuilds.Add(build);
                     }
                 }
 
