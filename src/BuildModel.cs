@@ -184,16 +184,16 @@ public class BuildModel : Model<BuildModel, BuildModelEventType>
 
         // 家的影响范围
         List<BuildProxy> homes = GetBuild(BuildType.Home);
-        Dictionary<long, BuildProxy>.Enumerator enumerator1 = m_BuildStore.GetEnumerator();
-        while (enumerator1.MoveNext())
+        Dictionary<long, BuildProxy>.Enumerator buildEnumerator = m_BuildStore.GetEnumerator();
+        while (buildEnumerator.MoveNext())
         {
-            enumerator1.Current.Value.InitJobParser();
-            enumerator1.Current.Value.UpdateRuleTile();
+            buildEnumerator.Current.Value.InitJobParser();
+            buildEnumerator.Current.Value.UpdateRuleTile();
             // Runs after every build is in the stores, because relations depend on the full set of
             // homes.
-            enumerator1.Current.Value.InitWorkRelation(homes);
+            buildEnumerator.Current.Value.InitWorkRelation(homes);
         }
-        enumerator1.Dispose();
+        buildEnumerator.Dispose();
         
         Singleton<MapManager>.Instance.UpdateActorAi(new UnitType[]
         {
