@@ -63,7 +63,7 @@ public class EquipUtils
         {
             return null;
         }
-        string ret = QualityUtils.OverlayQualityColor(item.Name, item.Quality).ToString() + "\n";
+        string ret = QualityUtils.OverlayQualityColor(item.Name, item.Quality) + "\n";
         if (item.Pro != null && item.Pro.Count > 0)
         {
             var proList = GetEquipProDescList(item);
