@@ -121,7 +121,7 @@ public class DismantleManager : Singleton<DismantleManager>, IInputHandler
 
         m_DraggingProxy.IsSelectBuild = true;
         m_DraggingProxy.gameObject.SetActive(true);
-        InputManager.Instance.ChangeModel(InputType.DismantlePreview);
+        InputManager.Instance.ChangeMode(InputType.DismantlePreview);
 
         // Runs one update right away so the preview appears at the screen centre before the first
         // frame tick.
@@ -459,6 +459,6 @@ public class DismantleManager : Singleton<DismantleManager>, IInputHandler
 
     public void CancelDismantle()
     {
-        InputManager.Instance.ChangeModel(InputType.Common);
+        InputManager.Instance.ChangeMode(InputType.Common);
     }
 }

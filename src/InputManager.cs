@@ -24,7 +24,7 @@ public class InputManager : SingletonEventListener<InputEventType, InputManager>
         AddHandler(InputType.Repair, RepairManager.Instance);
         AddHandler(InputType.WallPreview, BuildWallManager.Instance);
 
-        ChangeModel(defaultType);
+        ChangeMode(defaultType);
     }
 
     /// <summary>
@@ -149,7 +149,7 @@ public class InputManager : SingletonEventListener<InputEventType, InputManager>
     /// The old handler exits before the new one starts. An unregistered type leaves no active
     /// handler, and listeners are told about the change either way.
     /// </summary>
-    public void ChangeModel(InputType type)
+    public void ChangeMode(InputType type)
     {
         m_Type = type;
         if (m_CurInputHandler != null)

@@ -121,7 +121,7 @@ public class RepairManager : Singleton<RepairManager>, IInputHandler
 
         m_DraggingProxy.IsSelectBuild = true;
         m_DraggingProxy.gameObject.SetActive(true);
-        InputManager.Instance.ChangeModel(InputType.Repair);
+        InputManager.Instance.ChangeMode(InputType.Repair);
         OnUpdate(0);
 
         MapManager.Instance.HideActors();
@@ -375,6 +375,6 @@ public class RepairManager : Singleton<RepairManager>, IInputHandler
     /// </summary>
     public void CancelDismantle()
     {
-        InputManager.Instance.ChangeModel(InputType.Common);
+        InputManager.Instance.ChangeMode(InputType.Common);
     }
 }

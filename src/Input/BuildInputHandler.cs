@@ -51,7 +51,7 @@ public abstract class BuildInputHandler<T> : Singleton<T>, IInputHandler where T
         SetPreview(lo);
         m_DraggingProxy.IsSelectBuild = true;
         m_DraggingProxy.gameObject.SetActive(true);
-        InputManager.Instance.ChangeModel(type);
+        InputManager.Instance.ChangeMode(type);
 
         OnUpdate(0);
 
@@ -346,6 +346,6 @@ public abstract class BuildInputHandler<T> : Singleton<T>, IInputHandler where T
     /// </summary>
     public void Cancel()
     {
-        InputManager.Instance.ChangeModel(InputType.Common);
+        InputManager.Instance.ChangeMode(InputType.Common);
     }
 }

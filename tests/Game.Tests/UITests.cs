@@ -141,7 +141,7 @@ public class UITests
             Assert.Equal(modes[i], Singleton<InputManager>.Instance.Type);
             // The menu makes way for the mode.
             Assert.False(UI.IsOpen(typeof(BuildPreviewPanel)));
-            Singleton<InputManager>.Instance.ChangeModel(InputType.Common);
+            Singleton<InputManager>.Instance.ChangeMode(InputType.Common);
         }
     }
 
