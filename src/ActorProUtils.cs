@@ -719,14 +719,14 @@ public class ActorProUtils
     }
 
     /// <summary>
-    /// Picks the nearest living enemy in sight that has a path from the sponsor. It returns null
+    /// Picks the nearest living enemy in sight that has a path from the unit. It returns null
     /// when none qualifies.
     /// </summary>
-    public static IUnit GetValidViewRangeEnemy(IUnit sponsor, UnitType type = UnitType.All)
+    public static IUnit GetValidViewRangeEnemy(IUnit unit, UnitType type = UnitType.All)
     {
-        if (sponsor.ViewRangeHandler.GetEnemyCount(UnitType.All) > 0)
+        if (unit.ViewRangeHandler.GetEnemyCount(UnitType.All) > 0)
         {
-            var enemies = sponsor.ViewRangeHandler.GetTargets(Common.ForceType.Enemy, type);
+            var enemies = unit.ViewRangeHandler.GetTargets(Common.ForceType.Enemy, type);
             if (enemies != null && enemies.Count > 0)
             {
                 for (int i = 0; i < enemies.Count; i++)
@@ -734,7 +734,7 @@ public class ActorProUtils
                     var enemy = enemies[i];
                     // PathDistance is set to straight-line distance here, only to order the path
                     // searches from nearest to farthest.
-                    enemy.PathDistance = VectorUtils.Distance(sponsor.Position, enemy.Position);
+                    enemy.PathDistance = VectorUtils.Distance(unit.Position, enemy.Position);
                 }
                 enemies.Sort(SortUnitDistance);
                 for (int i = 0; i < enemies.Count; i++)
@@ -745,7 +745,7 @@ public class ActorProUtils
                         var endPos = enemy.Position;
                         // The first enemy with a found path is returned, so farther enemies are
                         // never searched.
-                        var path = Singleton<MapManager>.Instance.FindPath(sponsor.Position, endPos, true, true, true);
+                        var path = Singleton<MapManager>.Instance.FindPath(unit.Position, endPos, true, true, true);
                         if (path != null)
                         {
                             return enemy;
