@@ -721,17 +721,17 @@ public class BuildProxy : MonoBehaviourEventListener<BuildUpdateType>, IComparab
             Vector2Int resultIsoPosition = Vector2Int.zero;
             for (int i = 0, iMax = results.Count; i < iMax; i++)
             {
-                Vector2Int obsIsoPosition = results[i];
+                Vector2Int roadIsoPosition = results[i];
                 if (isFirstPosition)
                 {
-                    resultIsoPosition = obsIsoPosition;
+                    resultIsoPosition = roadIsoPosition;
                     isFirstPosition = false;
                 }
                 else
                 {
-                    if (Vector2Int.Distance(targetIsoPosition, obsIsoPosition) < Vector2Int.Distance(targetIsoPosition, resultIsoPosition))
+                    if (Vector2Int.Distance(targetIsoPosition, roadIsoPosition) < Vector2Int.Distance(targetIsoPosition, resultIsoPosition))
                     {
-                        resultIsoPosition = obsIsoPosition;
+                        resultIsoPosition = roadIsoPosition;
                     }
                 }
             }
@@ -824,10 +824,10 @@ public class BuildProxy : MonoBehaviourEventListener<BuildUpdateType>, IComparab
                 }
                 else
                 {
-                    Vector2Int obsIsoPosition = new Vector2Int(i, j);
-                    if (Vector2Int.Distance(obsIsoPosition, targetIsoPosition) < Vector2Int.Distance(resultIsoPosition, targetIsoPosition))
+                    Vector2Int tileIsoPosition = new Vector2Int(i, j);
+                    if (Vector2Int.Distance(tileIsoPosition, targetIsoPosition) < Vector2Int.Distance(resultIsoPosition, targetIsoPosition))
                     {
-                        resultIsoPosition = obsIsoPosition;
+                        resultIsoPosition = tileIsoPosition;
                     }
                 }
             }
@@ -1049,13 +1049,13 @@ public class BuildProxy : MonoBehaviourEventListener<BuildUpdateType>, IComparab
                     // the item cache.
                     if (iter.Current.Value.Amount > 0)
                     {
-                        ItemVoData obs = new ItemVoData();
-                        obs.Vo = iter.Current.Value;
+                        ItemVoData item = new ItemVoData();
+                        item.Vo = iter.Current.Value;
                         // FromBuild marks this building as the owner of the stored item.
-                        obs.Vo.FromBuild = this.Id;
-                        m_Store.Add(iter.Current.Key, obs);
+                        item.Vo.FromBuild = this.Id;
+                        m_Store.Add(iter.Current.Key, item);
                         //自动添加到物品管理,物品管理,如果本身没有的话,//--- 添加物品到缓存管理
-                        Model<ItemModel, BaseModelEvent>.Instance.AddItemCache(obs, this);
+                        Model<ItemModel, BaseModelEvent>.Instance.AddItemCache(item, this);
                     }
                 }
             }
@@ -1167,16 +1167,16 @@ public class BuildProxy : MonoBehaviourEventListener<BuildUpdateType>, IComparab
     {
         if (m_Store.ContainsKey(id))
         {
-            ItemVoData obs = m_Store[id];
+            ItemVoData item = m_Store[id];
             // An entry is removed from the store and the item cache once its amount reaches zero
             // or goes below it. An unknown id does nothing and sends no event.
-            obs.Vo.Amount -= amount;
-            if (obs.Vo.Amount <= 0)
+            item.Vo.Amount -= amount;
+            if (item.Vo.Amount <= 0)
             {
                 m_Store.Remove(id);
                 UpdateStoreCache();
                 //--- 添加物品到缓存管理
-                Model<ItemModel, BaseModelEvent>.Instance.RemoveItemCache(obs, this);
+                Model<ItemModel, BaseModelEvent>.Instance.RemoveItemCache(item, this);
             }
             DispatchEvent(BuildUpdateType.CapacityUpdate);
             if (m_JobParser != null)
@@ -1288,12 +1288,12 @@ public class BuildProxy : MonoBehaviourEventListener<BuildUpdateType>, IComparab
         m_WorkRect = VectorUtils.UpdateRect(m_WorkRect, posX, posY, areaX + 1, areaY + 1);
         for (int i = 0, iMax = homes != null ? homes.Count : 0; i < iMax; i++)
         {
-            BuildProxy obs = homes[i];
-            if (m_WorkRect.Contains(obs.IsoPosition))
+            BuildProxy home = homes[i];
+            if (m_WorkRect.Contains(home.IsoPosition))
             {
-                if (!m_RelationHomeList.Contains(obs.Id))
+                if (!m_RelationHomeList.Contains(home.Id))
                 {
-                    m_RelationHomeList.Add(obs.Id);
+                    m_RelationHomeList.Add(home.Id);
                 }
             }
         }
@@ -1306,30 +1306,30 @@ public class BuildProxy : MonoBehaviourEventListener<BuildUpdateType>, IComparab
     private void AddBuildEventHandler(IEventListener<BuildModelEventType> target, object args)
     {
         long id = (long)args;
-        BuildProxy obs = Model<BuildModel, BuildModelEventType>.Instance.GetBuild(id);
-        if (obs != null && obs.Lo.Type == BuildType.Home)
+        BuildProxy build = Model<BuildModel, BuildModelEventType>.Instance.GetBuild(id);
+        if (build != null && build.Lo.Type == BuildType.Home)
         {
-            AddWorkRelation(obs);
+            AddWorkRelation(build);
         }
     }
 
     private void RemoveBuildEventHandler(IEventListener<BuildModelEventType> target, object args)
     {
         long id = (long)args;
-        BuildProxy obs = Model<BuildModel, BuildModelEventType>.Instance.GetBuild(id);
-        if (obs != null && obs.Lo.Type == BuildType.Home)
+        BuildProxy build = Model<BuildModel, BuildModelEventType>.Instance.GetBuild(id);
+        if (build != null && build.Lo.Type == BuildType.Home)
         {
-            RemoveWorkRelation(obs);
+            RemoveWorkRelation(build);
         }
     }
 
     private void AssignUpdateHandler(IEventListener<BuildModelEventType> target, object args)
     {
         long id = (long)args;
-        BuildProxy obs = Model<BuildModel, BuildModelEventType>.Instance.GetBuild(id);
-        if (obs != null && obs.Lo.Type == BuildType.Home)
+        BuildProxy build = Model<BuildModel, BuildModelEventType>.Instance.GetBuild(id);
+        if (build != null && build.Lo.Type == BuildType.Home)
         {
-            WorkerHomeUpdate(obs);
+            WorkerHomeUpdate(build);
         }
     }
     //--- 增加员工基地,用于建筑的产品(造纸厂)
@@ -1809,7 +1809,7 @@ public class BuildProxy : MonoBehaviourEventListener<BuildUpdateType>, IComparab
         m_AttackCoolTimeId = 0;
         m_Vo.CooldownTime = 0;
         // With no enemy left, the chain stops until the next range update schedules it again.
-        IUnit enemy = m_AttackRangeHandler.GetNearlyEnemy(UnitType.All);
+        IUnit enemy = m_AttackRangeHandler.GetNearestEnemy(UnitType.All);
         if (enemy != null)
         {
             DoAttack(enemy);

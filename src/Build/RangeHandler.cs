@@ -125,7 +125,7 @@ public class RangeHandler : MonoBehaviourEventListener<RangeEventType>
         return type == UnitType.All || unit.UnitType == type;
     }
 
-    public IUnit GetNearlyEnemy(UnitType type)
+    public IUnit GetNearestEnemy(UnitType type)
     {
         IUnit result = null;
         float minDistance = float.MaxValue;
