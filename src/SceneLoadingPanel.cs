@@ -13,7 +13,7 @@ public class SceneLoadingPanel : Panel, IForceLateUpdate, IMonoHandler
 
     private float m_LoadingTime;
     private float m_CompleteDelayTime;
-    private const float FakerSpeed = 0.3f;
+    private const float FakeSpeed = 0.3f;
     private const float MinLoadTime = 1f;
     private const float CompleteDelayTime = 0.5f;
 
@@ -157,7 +157,7 @@ public class SceneLoadingPanel : Panel, IForceLateUpdate, IMonoHandler
         if (!(this.m_ProgressHandler.Progress >= 1) || !(this.m_LoadingTime < 0))
         {
             float depVal = Mathf.Clamp(0.85f - this.m_Progress, 0, 1);
-            fake = Mathf.Clamp(deltaTime * (depVal * FakerSpeed), 0f, fake);
+            fake = Mathf.Clamp(deltaTime * (depVal * FakeSpeed), 0f, fake);
         }
 
         if (this.m_Progress < 1)

@@ -74,8 +74,8 @@ public class TooltipPanel : Panel
     /// </summary>
     private void UIEventHandler(IEventListener<UIEventType> target, object args)
     {
-        IPanel pl = args as IPanel;
-        if (pl != null && pl != this)
+        IPanel panel = args as IPanel;
+        if (panel != null && panel != this)
         {
             this.HideTip();
         }
