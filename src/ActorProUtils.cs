@@ -645,7 +645,6 @@ public class ActorProUtils
             data.Value = value;
             data.Id = id;
             data.Type = popType;
-            data.Value = value;
             data.ItemLo = itemLo;
             return data;
         }

@@ -300,8 +300,7 @@ public class BuildModel : Model<BuildModel, BuildModelEventType>
         }
         // The level part is floored after scaling. A base cost of 100, level cost 30 and rate 1.5
         // give 100 + floor(45) = 145.
-        int cost = lo.BuildCost + Mathf.FloorToInt(m_BuildLevelCostStore[level] * lo.LevelCostRate);
-        return cost;
+        return lo.BuildCost + Mathf.FloorToInt(m_BuildLevelCostStore[level] * lo.LevelCostRate);
     }
 
     /// <summary>

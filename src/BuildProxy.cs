@@ -617,8 +617,7 @@ public class BuildProxy : MonoBehaviourEventListener<BuildUpdateType>, IComparab
         // The offset is subtracted from the origin but added to the size only once. Callers scan
         // up to x + width inclusive, which reaches one tile past the footprint on the far side.
         // For example, (5,5,2,2) with offset 1 becomes (4,4,3,3), and the scan covers 4 to 7.
-        var rect = new RectInt(m_OccupationRect.x - offset, m_OccupationRect.y - offset, m_OccupationRect.width + offset, m_OccupationRect.height + offset);
-        return rect;
+        return new RectInt(m_OccupationRect.x - offset, m_OccupationRect.y - offset, m_OccupationRect.width + offset, m_OccupationRect.height + offset);
     }
 
     public bool IsPrepareEntry(Vector3 targetPosition)

@@ -222,11 +222,9 @@ public class JobModel : Model<JobModel, BaseModelEvent>
     {
         if (m_Parsers.ContainsKey(type))
         {
-            var clazz = m_Parsers[type];
             // Each call fetches a fresh instance from the pool rather than sharing one parser per
             // type.
-            var obj = PoolManager.Instance.Impl(clazz);
-            return obj as IJobParser;
+            return PoolManager.Instance.Impl(m_Parsers[type]) as IJobParser;
         }
         return null;
     }

@@ -18,16 +18,14 @@ public class ResearchRewardParser : BaseRewardParser
     {
         // Uses the research buff. Rounding is up here and down on cost, which matches the other
         // wallet parsers.
-        var amount = Mathf.CeilToInt(m_Amount * (factor + Model<PlayerBuffModel, PlayerBuffModelEventType>.Instance.GetProFixRate(PlayerBuffType.PlayerResearch))* FixFactor);
-        Model<WalletModel, WalletModelEvent>.Instance.Research += amount;
+        Model<WalletModel, WalletModelEvent>.Instance.Research += Mathf.CeilToInt(m_Amount * (factor + Model<PlayerBuffModel, PlayerBuffModelEventType>.Instance.GetProFixRate(PlayerBuffType.PlayerResearch))* FixFactor);
         return true;
     }
 
     public override bool CostIn(long id, float factor = 1f)
     {
         // Has no balance check of its own and relies on CheckEnoughCost being called first.
-        var costAmount = Mathf.FloorToInt(m_Amount * factor);
-        Model<WalletModel, WalletModelEvent>.Instance.Research -= costAmount;
+        Model<WalletModel, WalletModelEvent>.Instance.Research -= Mathf.FloorToInt(m_Amount * factor);
         return true;
     }
 }
